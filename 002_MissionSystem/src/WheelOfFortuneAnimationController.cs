@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses the base panel animation unchanged.
+/// </summary>
+public class WheelOfFortuneAnimationController : PanelAnimationController
+{
+}
