@@ -13,7 +13,7 @@ namespace CustomExtensions
 
             foreach (Transform child in reference.transform)
             {
-                child.SetLayerRecursively(layer);
+                child.gameObject.SetLayerRecursively(layer);
             }
         }
     }

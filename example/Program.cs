@@ -1,0 +1,12 @@
+// The host's part: builds a scene in code, steps frames on the engine stand-in and prints what the scripts did.
+using System;
+using UnityEngine;
+
+var coin = new GameObject("Coin");
+coin.AddComponent<ObjectRotation>();
+var target = new GameObject("Target");
+target.transform.position = new Vector3(4, 4, 0);
+
+Host.Step(30);
+Console.WriteLine($"After {Time.time:F2} s, ObjectRotation has turned the coin to {coin.transform.eulerAngles.z:F0} degrees around Z");
+Console.WriteLine($"CalculateAngle from the coin to the target: {CalculateAngle.GetAngle(coin.transform.position, target.transform.position):F0} degrees");
