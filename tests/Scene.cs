@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +17,16 @@ public abstract class SceneTest : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
     }
 
-    public void Dispose() => Host.Reset();
+    /// <summary>Steps frames until the condition holds, giving work off the main thread time to finish.</summary>
+    protected static void StepUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 1000 && !condition(); i++)
+        {
+            Host.Step();
+            Thread.Sleep(5);
+        }
+        Assert.True(condition(), "the condition never held");
+    }
+
+    public virtual void Dispose() => Host.Reset();
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using NiceJson;
 using Purchases;
 using UnityEngine;
-using AlleTro.GoogleSpreadsheet;
 
 /// <summary>
 /// In charge of loading the boss rewards data

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using MailSystem;
 using NiceJson;
-using AlleTro.GoogleSpreadsheet;
 
 /// <summary>
 /// In charge of loading the mail system data

@@ -4,7 +4,6 @@ using UnityEngine;
 using AlleTro.Timer;
 using CustomExtensions;
 using NiceJson;
-using AlleTro.GoogleSpreadsheet;
 
 /// <summary>
 /// Single scene instance driving a recurring timed event; all static accessors read the last

@@ -48,6 +48,9 @@ namespace UnityEngine
             return clone;
         }
 
+        public static T FindObjectOfType<T>() where T : Object =>
+            Scene.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<T>().FirstOrDefault();
+
         public override string ToString() => name;
     }
 
@@ -188,6 +191,12 @@ namespace UnityEngine
             Scene.ActiveChanged(this, was);
         }
 
+        /// <summary>Calls the named method on every component of this object that has it.</summary>
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (Component c in components.ToArray()) Messages.Send(c, methodName, value);
+        }
+
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -259,6 +268,12 @@ namespace UnityEngine
             transform.parent = null;
             Scene.objects.Remove(this);
         }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver
     }
 
     /// <summary>The loaded scene: every live game object, and the lifecycle calls that follow activation.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: serialized fields, for Instantiate's copies and for Resources,
-// whose assets are JSON files (fields by name) under Application.dataPath/Resources.
+// whose assets are JSON files under Application.dataPath/Resources: ScriptableObjects (fields by
+// name), or the text of a TextAsset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -102,6 +103,13 @@ namespace UnityEngine
         }
     }
 
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; }
+    }
+
     public static class Resources
     {
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -112,7 +120,13 @@ namespace UnityEngine
             if (!loaded.TryGetValue(path, out Object asset))
             {
                 string file = Path.Combine(Application.dataPath, "Resources", path + ".json");
-                if (!File.Exists(file) || !typeof(ScriptableObject).IsAssignableFrom(typeof(T))) return null;
+                if (!File.Exists(file)) return null;
+                if (typeof(T) == typeof(TextAsset))
+                {
+                    loaded[path] = asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                    return asset as T;
+                }
+                if (!typeof(ScriptableObject).IsAssignableFrom(typeof(T))) return null;
                 using JsonDocument json = JsonDocument.Parse(File.ReadAllText(file));
                 var instance = (ScriptableObject)Activator.CreateInstance(typeof(T), true);
                 Fill(instance, json.RootElement);

@@ -57,9 +57,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Preferences kept in memory and written by Save to PlayerPrefs.json under persistentDataPath.</summary>
+    /// <summary>Preferences kept in memory and written to PlayerPrefs.json under persistentDataPath by Save and when the program quits.</summary>
     public static class PlayerPrefs
     {
+        static PlayerPrefs()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => { if (values != null) Save(); };
+        }
+
         private static Dictionary<string, JsonElement> values;
         private static string loadedFrom;
 

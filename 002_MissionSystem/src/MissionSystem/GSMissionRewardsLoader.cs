@@ -1,5 +1,4 @@
 using NiceJson;
-using AlleTro.GoogleSpreadsheet;
 using System.Collections.Generic;
 using UnityEngine;
 

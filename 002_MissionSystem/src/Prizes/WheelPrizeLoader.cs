@@ -2,7 +2,6 @@ using Prizes;
 using UnityEngine;
 using System.Collections.Generic;
 using NiceJson;
-using AlleTro.GoogleSpreadsheet;
 
 namespace Prizes
 {

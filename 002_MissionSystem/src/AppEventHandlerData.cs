@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// The app's own data, read from the "AppEventHandlerData" asset in a Resources folder.
+/// </summary>
+public class AppEventHandlerData : ScriptableObject
+{
+    public string BundleVersion;
+
+    private static AppEventHandlerData instance;
+
+    public static AppEventHandlerData Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = Resources.Load<AppEventHandlerData>("AppEventHandlerData");
+            }
+            return instance;
+        }
+    }
+}
