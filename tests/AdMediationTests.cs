@@ -4,11 +4,12 @@ using Xunit;
 
 public class AdMediationTests : SceneTest
 {
-    private readonly AdMediationManager manager = AdManagerFactory.MediationManager;
+    private readonly AdMediationManager manager;
     private readonly List<string> raised = new List<string>();
 
     public AdMediationTests()
     {
+        manager = AdManagerFactory.MediationManager;
         manager.OnAdShown += (type, tag) => raised.Add(Time.frameCount + " shown " + type + " " + tag);
         manager.OnAdClosed += (type, tag) => raised.Add(Time.frameCount + " closed " + type + " " + tag);
         manager.OnAdFailed += (type, tag) => raised.Add(Time.frameCount + " failed " + type + " " + tag);

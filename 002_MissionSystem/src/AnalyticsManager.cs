@@ -36,7 +36,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
     private void onScorePanelActivation()
     {
-        Bridge.logEventGoogleAnalytics("Score", BossManager.Instance.LevelReachedLastGame, GameAttribute.gameAttribute.score.ToString());
+        Bridge.logEventGoogleAnalytics("Score", BossManager.Instance.LevelReachedLastGame, GameAttribute.Instance.score.ToString());
     } 
 
     /// <summary>

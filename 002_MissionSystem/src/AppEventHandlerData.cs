@@ -5,7 +5,9 @@ using UnityEngine;
 /// </summary>
 public class AppEventHandlerData : ScriptableObject
 {
+    public string BundleId;
     public string BundleVersion;
+    public string GameName;
 
     private static AppEventHandlerData instance;
 

@@ -80,7 +80,7 @@ public class CallToActionController : MonoBehaviour
     private void onItemUnlocked(int index)
     {
         Singleton<GUIManager>.Instance.BottomBar.DisableAlerts();
-        if (Singleton<GUIManager>.Instance.IsSectionActive("Garaje"))
+        if (Singleton<GUIManager>.Instance.IsSectionActive("Garage"))
         {
             updateGarageAlerts(Singleton<GUIManager>.Instance.ActivePanelId);
         }        

@@ -99,7 +99,7 @@ public class CurrencyOfferPopUp : PopUpController
         // Closes first, then starts the store purchase for the package GameData reports, then
         // raises the accepted event.
         Close();
-        ShopCharacter.instance.buying = true;
+        ShopCharacter.Instance.buying = true;
         Bridge.buyProduct(GameData.LoadPackageToBuy());
         OnPlayerAcceptedOffer();
     }

@@ -23,8 +23,11 @@ namespace AlleTro
 
         private static void record(string name, params object[] arguments) => Calls.Add(name + "|" + string.Join("|", arguments));
 
-        public static void logEventGoogleAnalytics(string category, string action, string label, List<string> extraParams = null) =>
-            record("logEventGoogleAnalytics", category, action, label, string.Join(",", extraParams ?? new List<string>()));
+        public static void logEventGoogleAnalytics(string category, string action, string label, List<string> extraParams = null)
+        {
+            if (extraParams == null) record("logEventGoogleAnalytics", category, action, label);
+            else record("logEventGoogleAnalytics", category, action, label, string.Join(",", extraParams));
+        }
 
         public static void logScreenGoogleAnalytics(string screenName) => record("logScreenGoogleAnalytics", screenName);
 

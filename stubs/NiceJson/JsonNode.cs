@@ -27,6 +27,14 @@ namespace NiceJson
             return node;
         }
 
+        /// <summary>The node as JSON text, one member or element a line, indented by depth.</summary>
+        public string ToJsonPrettyPrintString() => Pretty(string.Empty);
+
+        internal virtual string Pretty(string indent) => ToString();
+
+        internal static string Block(string open, IEnumerable<string> lines, string close, string indent) =>
+            open + "\n" + string.Join(",\n", lines) + "\n" + indent + close;
+
         /// <summary>The text of a string, number or boolean value; null for anything else.</summary>
         internal virtual string Text => null;
 
@@ -52,6 +60,9 @@ namespace NiceJson
         internal void Add(JsonNode item) => items.Add(item);
 
         public override string ToString() => "[" + string.Join(",", items) + "]";
+
+        internal override string Pretty(string indent) =>
+            items.Count == 0 ? "[]" : Block("[", items.ConvertAll(item => indent + "  " + item.Pretty(indent + "  ")), "]", indent);
     }
 
     public class JsonObject : JsonNode
@@ -69,6 +80,14 @@ namespace NiceJson
             var parts = new List<string>();
             foreach (KeyValuePair<string, JsonNode> field in fields) parts.Add(JsonBasic.Quote(field.Key) + ":" + field.Value);
             return "{" + string.Join(",", parts) + "}";
+        }
+
+        internal override string Pretty(string indent)
+        {
+            var lines = new List<string>();
+            foreach (KeyValuePair<string, JsonNode> field in fields)
+                lines.Add(indent + "  " + JsonBasic.Quote(field.Key) + ": " + field.Value.Pretty(indent + "  "));
+            return lines.Count == 0 ? "{}" : Block("{", lines, "}", indent);
         }
     }
 

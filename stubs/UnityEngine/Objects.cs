@@ -151,6 +151,7 @@ namespace UnityEngine
     {
         private readonly List<Component> components = new List<Component>();
         private bool active = true;
+        internal bool isPrefab;
 
         public int layer;
         public string tag = "Untagged";
@@ -177,7 +178,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && !destroyed && !isPrefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public bool CompareTag(string tag) => this.tag == tag;
 

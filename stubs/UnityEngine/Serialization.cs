@@ -13,6 +13,12 @@ namespace UnityEngine
 {
     internal static class Serialized
     {
+        /// <summary>A new instance, through its parameterless constructor if it has one, as Unity's serializer does.</summary>
+        internal static object Create(Type type) =>
+            type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+
         /// <summary>The fields Unity serializes: public or [SerializeField], not static, readonly or [NonSerialized].</summary>
         internal static IEnumerable<FieldInfo> Fields(Type type)
         {
@@ -97,7 +103,7 @@ namespace UnityEngine
             }
             Type type = value.GetType();
             if (type.IsPrimitive || type.IsEnum || !type.IsDefined(typeof(SerializableAttribute)) || type.IsSubclassOf(typeof(Delegate))) return value;
-            object copy = Activator.CreateInstance(type, true);
+            object copy = Serialized.Create(type);
             foreach (FieldInfo f in Serialized.Fields(type)) f.SetValue(copy, Copy(f.GetValue(value), map));
             return copy;
         }
@@ -163,7 +169,7 @@ namespace UnityEngine
                 return json.ValueKind == JsonValueKind.String ? Enum.Parse(type, json.GetString()) : Enum.ToObject(type, json.GetInt32());
             if (json.ValueKind == JsonValueKind.Object && !type.IsPrimitive)
             {
-                object value = Activator.CreateInstance(type, true);
+                object value = Serialized.Create(type);
                 Fill(value, json);
                 return value;
             }

@@ -96,6 +96,9 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
 
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
+
+        /// <summary>Forgets what was not saved, as a program that is killed does.</summary>
+        internal static void Drop() => values = null;
     }
 
     public sealed class ParticleSystem : Component

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: WWW, an HTTP GET that a coroutine can wait for, and textures,
-// which hold nothing.
+// Stand-in for the Unity engine: WWW, an HTTP GET that a coroutine can wait for, and textures and
+// audio clips, which hold nothing.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -11,9 +11,20 @@ namespace UnityEngine
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<string> request;
 
+        /// <summary>
+        /// The machine has no way out, so a request to any host but this machine goes to the one the
+        /// UNITY_WWW_HOST setting names (host:port, by default the web service stand-in's 127.0.0.1:8765).
+        /// </summary>
         public WWW(string url)
         {
-            request = client.GetStringAsync(url);
+            var uri = new UriBuilder(url);
+            if (!uri.Uri.IsLoopback)
+            {
+                string[] host = (Environment.GetEnvironmentVariable("UNITY_WWW_HOST") ?? "127.0.0.1:8765").Split(':');
+                uri.Host = host[0];
+                uri.Port = host.Length > 1 ? int.Parse(host[1]) : 80;
+            }
+            request = client.GetStringAsync(uri.Uri);
         }
 
         public bool isDone => request.IsCompleted;
@@ -27,6 +38,8 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
+
+    public class AudioClip : Object { }
 
     public class Texture2D : Texture { }
 }

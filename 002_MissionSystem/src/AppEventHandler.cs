@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// App-wide events: billing start, purchases made, and the bookkeeping of rewarded ads.
+/// </summary>
+public class AppEventHandler : Singleton<AppEventHandler>
+{
+    /// <summary>
+    /// Who asked for the rewarded ad being shown.
+    /// </summary>
+    public static string lastRequestedRewardedOrigin;
+
+    /// <summary>
+    /// When the last ad was shown, in real time since the start.
+    /// </summary>
+    public static float LastAdvertisingTime { get; private set; }
+
+    public event Action OnPlayerMadeAPurchase = () => { };
+
+    public bool IsBillingInitialized { get; private set; }
+
+    public static void ResetAdvertisingTimer()
+    {
+        LastAdvertisingTime = Time.realtimeSinceStartup;
+    }
+
+    /// <summary>
+    /// Starts the store; on this platform there is none, so nothing can be bought.
+    /// </summary>
+    public void InitBilling()
+    {
+        IsBillingInitialized = true;
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The bosses of the race and how far the player got.
+/// </summary>
+public class BossManager : Singleton<BossManager>
+{
+    /// <summary>
+    /// The boss level the player reached in the last game.
+    /// </summary>
+    public string LevelReachedLastGame = "0";
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The state of the race being played.
+/// </summary>
+public class GameAttribute : Singleton<GameAttribute>
+{
+    public int score;
+}

@@ -1,0 +1,109 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The saved game, kept in PlayerPrefs; SaveToDisk writes it out.
+/// </summary>
+public static class GameData
+{
+    public static int LoadCoinsAmount()
+    {
+        return PlayerPrefs.GetInt("Coins", 0);
+    }
+
+    public static void SaveCoinsAmount(int amount)
+    {
+        PlayerPrefs.SetInt("Coins", amount);
+    }
+
+    public static int LoadBucksAmount()
+    {
+        return PlayerPrefs.GetInt("Bucks", 0);
+    }
+
+    public static void SaveBucksAmount(int amount)
+    {
+        PlayerPrefs.SetInt("Bucks", amount);
+    }
+
+    public static int LoadTokens()
+    {
+        return PlayerPrefs.GetInt("Tokens", 0);
+    }
+
+    public static void SaveTokens(int amount)
+    {
+        PlayerPrefs.SetInt("Tokens", amount);
+    }
+
+    public static int LoadHighScore()
+    {
+        return PlayerPrefs.GetInt("HighScore", 0);
+    }
+
+    /// <summary>
+    /// The store product the player last asked for.
+    /// </summary>
+    public static string LoadPackageToBuy()
+    {
+        return PlayerPrefs.GetString("PackageToBuy", string.Empty);
+    }
+
+    public static void SavePackageToBuy(string productId)
+    {
+        PlayerPrefs.SetString("PackageToBuy", productId);
+    }
+
+    public static int LoadFreeBoxCount()
+    {
+        return PlayerPrefs.GetInt("FreeBoxCount", 0);
+    }
+
+    public static void SaveFreeBoxCount(int count)
+    {
+        PlayerPrefs.SetInt("FreeBoxCount", count);
+    }
+
+    /// <summary>
+    /// When the last free box was used, in UTC ticks; 0 when never.
+    /// </summary>
+    public static long LoadFreeBoxUsedTime()
+    {
+        return long.Parse(PlayerPrefs.GetString("FreeBoxUsedTime", "0"));
+    }
+
+    public static void SaveFreeBoxUsedTime()
+    {
+        PlayerPrefs.SetString("FreeBoxUsedTime", DateTime.UtcNow.Ticks.ToString());
+    }
+
+    /// <summary>
+    /// When the free box count was last reset, in UTC ticks; 0 when never.
+    /// </summary>
+    public static long LoadFreeBoxResetTime()
+    {
+        return long.Parse(PlayerPrefs.GetString("FreeBoxResetTime", "0"));
+    }
+
+    public static void SaveFreeBoxResetTime()
+    {
+        PlayerPrefs.SetString("FreeBoxResetTime", DateTime.UtcNow.Ticks.ToString());
+    }
+
+    /// <summary>
+    /// The first visit to the main menu ends the first-time behaviour.
+    /// </summary>
+    public static void DisableFirstTimeUseBehaviourIfNecessary()
+    {
+        if (PlayerPrefs.GetInt("FirstTimeUse", 1) == 1)
+        {
+            PlayerPrefs.SetInt("FirstTimeUse", 0);
+            SaveToDisk();
+        }
+    }
+
+    public static void SaveToDisk()
+    {
+        PlayerPrefs.Save();
+    }
+}

@@ -1,0 +1,177 @@
+using System;
+using Purchases;
+using UnityEngine;
+
+/// <summary>
+/// The shop: the player's coins, bucks and boosters, buying characters and vehicles, box rewards,
+/// and asking the player to buy currency packs.
+/// </summary>
+public class ShopCharacter : Singleton<ShopCharacter>
+{
+    public enum BoxItem
+    {
+        Impulse,
+        Shield,
+        FullMultiply,
+        Coin,
+        Bill,
+        Superpack_Coins,
+        Superpack_Bills
+    }
+
+    [Serializable]
+    public class BoxItemInfo
+    {
+        public BoxItem item;
+        public int amount;
+    }
+
+    /// <summary>
+    /// A price in one currency.
+    /// </summary>
+    [Serializable]
+    public class ItemData
+    {
+        public int price;
+        public CurrencyType priceType;
+    }
+
+    public static Action OnPlayerOpenedBox = () => { };
+
+    /// <summary>
+    /// Set while a store purchase is under way.
+    /// </summary>
+    public bool buying;
+
+    public ItemData[] nitroLevels;
+    public ItemData[] shieldLevels;
+    public ItemData[] multScoreLevels;
+
+    /// <summary>
+    /// The character or vehicle the "PurchaseWithPieces" pop-up is about.
+    /// </summary>
+    public PurchaseInfo CurrentPurchaseWithPieces { get; set; }
+
+    /// <summary>
+    /// Adds coins, or spends them when negative; with a concept the change is reported to analytics.
+    /// </summary>
+    public void AddCoins(int amount, string concept)
+    {
+        GameData.SaveCoinsAmount(GameData.LoadCoinsAmount() + amount);
+        GameData.SaveToDisk();
+        if (!string.IsNullOrEmpty(concept))
+        {
+            AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Coin);
+        }
+    }
+
+    public void AddBucks(int amount, string concept)
+    {
+        GameData.SaveBucksAmount(GameData.LoadBucksAmount() + amount);
+        GameData.SaveToDisk();
+        if (!string.IsNullOrEmpty(concept))
+        {
+            AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Buck);
+        }
+    }
+
+    public void AddImpulses(int amount)
+    {
+        addBooster("Impulses", amount);
+    }
+
+    public void AddShields(int amount)
+    {
+        addBooster("Shields", amount);
+    }
+
+    public void AddFullMultipliers(int amount)
+    {
+        addBooster("FullMultipliers", amount);
+    }
+
+    private static void addBooster(string key, int amount)
+    {
+        PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, 0) + amount);
+        GameData.SaveToDisk();
+    }
+
+    public BoxItem ToBoxItem(string name)
+    {
+        return (BoxItem)Enum.Parse(typeof(BoxItem), name, true);
+    }
+
+    public void GiveBoxReward(BoxItemInfo info)
+    {
+        switch (info.item)
+        {
+            case BoxItem.Impulse:
+                AddImpulses(info.amount);
+                break;
+            case BoxItem.Shield:
+                AddShields(info.amount);
+                break;
+            case BoxItem.FullMultiply:
+                AddFullMultipliers(info.amount);
+                break;
+            case BoxItem.Coin:
+            case BoxItem.Superpack_Coins:
+                AddCoins(info.amount, null);
+                break;
+            default:
+                AddBucks(info.amount, null);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Buys the character with its game currency price; the purchase asks for what is missing.
+    /// </summary>
+    public void BuySkin(int index)
+    {
+        CharacterData character = PurchasesManager.Instance.Characters[index];
+        if (character.GameCurrencyPurchase.Buy(character.Id))
+        {
+            PurchasesManager.Instance.UnlockCharacter(index);
+        }
+    }
+
+    public void BuyCar(int index)
+    {
+        VehicleData vehicle = PurchasesManager.Instance.Vehicles[index];
+        if (vehicle.GameCurrencyPurchase.Buy(vehicle.Id))
+        {
+            PurchasesManager.Instance.UnlockVehicle(index);
+        }
+    }
+
+    /// <summary>
+    /// Offers the smallest coin pack that covers the coins missing for the amount.
+    /// </summary>
+    public void AskForCoinPackage(int amount, int quantity)
+    {
+        askForPackage(CurrencyType.Coin, PurchasesManager.Instance.CoinPacks, amount - GameData.LoadCoinsAmount(), pack => pack.CoinAmount);
+    }
+
+    public void AskForBuckPackage(int amount)
+    {
+        askForPackage(CurrencyType.Buck, PurchasesManager.Instance.BuckPacks, amount - GameData.LoadBucksAmount(), pack => pack.BuckAmount);
+    }
+
+    private static void askForPackage(CurrencyType currency, Pack[] packs, int missing, Func<Pack, int> amountOf)
+    {
+        int index = Array.FindIndex(packs, pack => amountOf(pack) >= missing);
+        if (index < 0)
+        {
+            index = packs.Length - 1;
+        }
+        GameData.SavePackageToBuy(packs[index].ProductId);
+        CurrencyOfferPopUp.SetOfferInfo(currency, index);
+        Singleton<GUIManager>.Instance.OpenPopUpWithIdWithoutClosePanel("Currency Offer");
+    }
+
+    public void BuyMoreCoinsCancelled()
+    {
+        buying = false;
+    }
+}
