@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -25,17 +27,22 @@ public abstract class SceneTest : IDisposable
 
     /// <summary>
     /// Starts the game again on the same saved data: the scene is emptied, unsaved preferences are
-    /// lost and every static field of the game's own types goes back to its first value.
+    /// lost, the wallets and the catalogue are read again, and the game's static events forget the
+    /// handlers of destroyed objects.
     /// </summary>
     protected static void Relaunch()
     {
         Host.Reset();
+        foreach (Type type in new[] { typeof(PiecesManager), typeof(TokensManager), typeof(Purchases.PurchasesManager) })
+            type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         foreach (Type type in typeof(GSLoader).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+                if (field.GetValue(null) is Delegate handlers)
+                {
+                    foreach (Delegate handler in handlers.GetInvocationList())
+                        if (handler.Target is UnityEngine.Object owner && owner == null) handlers = Delegate.Remove(handlers, handler);
+                    field.SetValue(null, handlers);
+                }
     }
 
     /// <summary>Steps frames until the condition holds, giving work off the main thread time to finish.</summary>
@@ -48,6 +55,20 @@ public abstract class SceneTest : IDisposable
         }
         Assert.True(condition(), "the condition never held");
     }
+
+    /// <summary>Serves the folder with the sheet web service stand-in on a free loopback port; gives its address.</summary>
+    protected static string Serve(string folder, out SheetServer server)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        server = new SheetServer(folder, url);
+        return url;
+    }
+
+    /// <summary>The sheets bundled with the game.</summary>
+    protected static string BundledSheets => Path.Combine(Application.dataPath, "Resources", "Sheets");
 
     public virtual void Dispose() => Host.Reset();
 }

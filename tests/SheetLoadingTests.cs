@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using AlleTro;
 using NiceJson;
 using UnityEngine;
@@ -17,11 +15,7 @@ public class SheetLoadingTests : SceneTest
 
     public SheetLoadingTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
-        server = new SheetServer(folder, url);
+        url = Serve(folder, out server);
     }
 
     private void Serve(string spreadsheetId, string worksheet, string rows, string version = null)

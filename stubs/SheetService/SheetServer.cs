@@ -3,6 +3,8 @@
 // worksheet and an optional version.txt:
 //   GET {prefix}?id={spreadsheetId}&sheet={worksheet}  -> the worksheet's rows
 //   GET {prefix}?id={spreadsheetId}                    -> {"version": ..., "sheets": {name: rows, ...}}
+// Any other path answers the file of that name in the folder: /lookup answers lookup.json (the
+// app store's lookup, which the engine stand-in's WWW sends here).
 using System;
 using System.IO;
 using System.Linq;
@@ -31,13 +33,20 @@ public sealed class SheetServer : IDisposable
             HttpListenerContext context;
             try { context = await listener.GetContextAsync(); }
             catch (Exception) { return; }
-            string body = answer(context.Request.QueryString["id"], context.Request.QueryString["sheet"]);
+            string path = context.Request.Url.AbsolutePath.Trim('/');
+            string body = path.Length > 0 ? file(path) : answer(context.Request.QueryString["id"], context.Request.QueryString["sheet"]);
             context.Response.StatusCode = body == null ? 404 : 200;
             context.Response.ContentType = "application/json";
             byte[] bytes = Encoding.UTF8.GetBytes(body ?? "{\"error\": \"not found\"}");
             await context.Response.OutputStream.WriteAsync(bytes);
             context.Response.Close();
         }
+    }
+
+    private string file(string name)
+    {
+        string path = Path.Combine(folder, name + ".json");
+        return name.Contains("..") || !File.Exists(path) ? null : File.ReadAllText(path);
     }
 
     private string answer(string id, string sheet)

@@ -120,6 +120,8 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
+        internal static void Unload() => loaded.Clear();
+
         /// <summary>Loads the asset at Resources/{path}.json once; null when there is no such asset.</summary>
         public static T Load<T>(string path) where T : Object
         {

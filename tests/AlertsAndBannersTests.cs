@@ -1,0 +1,78 @@
+using Purchases;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A pop-up with nothing of its own, as the banners are.</summary>
+public class PlainPopUp : PopUpController { }
+
+public class AlertsAndBannersTests : SceneTest
+{
+    [Fact]
+    public void BottomBarAlertsFollowSectionsPanelsTokensAndUnlocks()
+    {
+        new GameObject("Garage").AddComponent<GarageSettingsSpreadsheetLoader>();
+        new GameObject("Free Box").AddComponent<FreeBoxController>();
+        new GameObject("Alerts").AddComponent<CallToActionController>();
+        GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Gacha", "Roulette"), Gui.Section("Garage", "Skins", "Cars") },
+            new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Roulette"),
+                Gui.Prefab<MainMenuPanelController>("Skins"), Gui.Prefab<MainMenuPanelController>("Cars") },
+            new PopUpController[0]);
+        Host.Step();
+        GameObject[] alerts = Gui.Field<GameObject[]>(gui.BottomBar, "alerts");
+
+        gui.OpenSectionWithId("Gacha");
+        Assert.False(alerts[0].activeSelf);
+        TokensManager.Instance.AddTokens(1);
+        Assert.True(alerts[0].activeSelf);
+
+        ShopCharacter.Instance.AddCoins(4000, null);
+        PiecesManager.Instance.AddPiecesOfType(CurrencyType.CommonPiece, 15);
+        PiecesManager.Instance.AddPiecesOfType(CurrencyType.RarePiece, 5);
+        gui.OpenSectionWithId("Garage");
+        Assert.Equal(new[] { false, false, true }, new[] { alerts[0].activeSelf, alerts[1].activeSelf, alerts[2].activeSelf });
+
+        ShopCharacter.Instance.BuyCar(1);
+        Assert.False(alerts[2].activeSelf);
+    }
+
+    [Fact]
+    public void BannersOpenEveryNthMenuVisitAfterTheSheetsDelayAndInTheGarage()
+    {
+        string url = Serve(BundledSheets, out SheetServer server);
+        using (server)
+        {
+            var sheets = new GameObject("Sheets");
+            var spreadsheet = sheets.AddComponent<AlleTro.GoogleSpreadsheet>();
+            spreadsheet.webServiceUrl = url;
+            spreadsheet.spreadsheetId = "robber-data";
+            var manager = sheets.AddComponent<SpreadsheetsManager>();
+            GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Garage", "Cars") },
+                new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Cars") },
+                new PopUpController[] { Gui.Prefab<PlainPopUp>("BannerStarterPack"), Gui.Prefab<PlainPopUp>("BannerUnlockAllVehicles") });
+            var banners = new GameObject("Banners");
+            banners.SetActive(false);
+            Host.Set(banners.AddComponent<BannersManager>(), "packsOfferedRotationOnMainMenu", new[] { "StarterPack" });
+            banners.SetActive(true);
+            StepUntil(() => manager.IsSystemInitialized);
+
+            gui.OpenPanelWithId("Main Menu");
+            gui.OpenPanelWithId("Main Menu");
+            Host.Run(1.9f);
+            Assert.False(gui.IsPopUpActive("BannerStarterPack"));
+            gui.OpenPanelWithId("Main Menu");
+            Host.Run(1.9f);
+            Assert.False(gui.IsPopUpActive("BannerStarterPack"));
+            Host.Run(0.2f);
+            Assert.True(gui.IsPopUpActive("BannerStarterPack"));
+            Assert.False(gui.IsPanelActive("Main Menu"));
+            gui.CloseActivePopUp();
+            Assert.True(gui.IsPanelActive("Main Menu"));
+
+            gui.OpenSectionWithId("Garage");
+            gui.OpenSectionWithId("Main");
+            gui.OpenSectionWithId("Garage");
+            Host.Run(1.1f);
+            Assert.True(gui.IsPopUpActive("BannerUnlockAllVehicles"));
+        }
+    }
+}
