@@ -1,14 +1,22 @@
 // The host's part: builds a scene in code, steps frames on the engine stand-in and prints what the scripts did.
 using System;
 using System.Linq;
+using MailSystem;
 using MissionSystem;
 using UnityEngine;
 
-T Add<T>(GameObject parent, string name) where T : Component
+T Prefab<T>(string id) where T : Component
+{
+    T component = Host.AddWired<T>(Host.Prefab(new GameObject(id)));
+    Host.Set(component, "id", id);
+    return component;
+}
+
+GameObject Child(GameObject parent, string name)
 {
     var child = new GameObject(name);
     child.transform.parent = parent.transform;
-    return child.AddComponent<T>();
+    return child;
 }
 
 var coin = new GameObject("Coin");
@@ -23,37 +31,52 @@ new GSMissionRewardsLoader().Load(rewardsByLevel =>
             string.Join(", ", level.Value.Select(slot => $"slot {slot.Key}: {slot.Value.Key}% for {slot.Value.Value}")));
 });
 
-// The GUI: a "Buy Box" panel and a "Box Reward" pop-up built from prefabs, a bottom bar, and the free box.
+// The mail system's sheet and saved offers, and the free box.
+new GameObject("Mail Sheet").AddComponent<GSMailSystem>();
+new GameObject("Mail").AddComponent<MailSystemController>();
 var freeBox = new GameObject("Free Box").AddComponent<FreeBoxController>();
 freeBox.maxFreeBoxes = 3;
 freeBox.freeBoxWaitPeriod = 30;
 freeBox.freeBoxResetPeriod = 24;
-var panel = Host.Prefab(new GameObject("Buy Box")).AddComponent<MainMenuPanelController>();
-Host.Set(panel, "id", "Buy Box");
-var box = Host.Prefab(new GameObject("Box Reward")).AddComponent<BoxRewardPopUpController>();
-Host.Set(box, "id", "Box Reward");
-Host.Set(box, "amountLabel", Add<UILabel>(box.gameObject, "Amount"));
+
+// The GUI's prefabs: the "Buy Box" and "Mail System" panels and the "Box Reward" pop-up.
+var buyBox = Prefab<MainMenuPanelController>("Buy Box");
+var box = Prefab<BoxRewardPopUpController>("Box Reward");
 Host.Set(box, "possibleRewards", new[] { new ShopCharacter.BoxItemInfo { item = ShopCharacter.BoxItem.Coin, amount = 250 } });
+var mail = Prefab<MailSystemPanelController>("Mail System");
+Host.Set(mail, "offers", Enumerable.Range(0, 6).Select(i => Host.AddWired<MailSystemOfferController>(Child(mail.gameObject, "Offer " + i))).ToArray());
+Host.Set(mail, "rewardSprites", Enum.GetValues<OfferRewardType>().Select(type => new MailSystemPanelController.RewardSprite { ItemType = type, IconName = type + "_icon" }).ToArray());
+var bar = Host.AddWired<MailSystemProgressBar>(Child(mail.gameObject, "Progress Bar"));
+Host.Set(bar, "goals", Enumerable.Range(0, 3).Select(i => new MailSystemProgressBar.GoalBarValues
+{
+    PieceSprite = Child(bar.gameObject, "Piece").AddComponent<UISprite>(), CircleSprite = Child(bar.gameObject, "Circle").AddComponent<UISprite>(),
+    TickSprite = Child(bar.gameObject, "Tick").AddComponent<UISprite>(), PieceLabel = Child(bar.gameObject, "Piece Amount").AddComponent<UILabel>(),
+    AmountLabel = Child(bar.gameObject, "Goal").AddComponent<UILabel>(), InitPos = i / 3f, EndPos = (i + 1) / 3f, Tweeners = new UITweener[0]
+}).ToArray());
+Host.Set(mail, "progressBar", bar);
 var configuration = ScriptableObject.CreateInstance<GUIConfiguration>();
-Host.Set(configuration, "sectionsInfo", new[] { new SectionInfo { Id = "Gacha", PanelIds = new[] { "Buy Box" }, Buttons = new ButtonInfo[0] } });
-Host.Set(configuration, "panelControllerPrefabs", new PanelController[] { panel });
+Host.Set(configuration, "sectionsInfo", new[] { new SectionInfo { Id = "Gacha", PanelIds = new[] { "Buy Box" }, Buttons = new ButtonInfo[0] },
+    new SectionInfo { Id = "Mail", PanelIds = new[] { "Mail System" }, Buttons = new ButtonInfo[0] } });
+Host.Set(configuration, "panelControllerPrefabs", new PanelController[] { buyBox, mail });
 Host.Set(configuration, "popUpPrefabs", new PopUpController[] { box });
 var gui = new GameObject("GUI");
 gui.SetActive(false);
-var bar = Add<BottomBarController>(gui, "Bottom Bar");
-Host.Set(bar, "buttons", new ButtonController[0]);
-Host.Set(bar, "alerts", Enumerable.Range(0, 3).Select(i => Add<Transform>(bar.gameObject, "Alert " + i).gameObject).ToArray());
-Host.Set(bar, "freeSafeText", Add<UILabel>(bar.gameObject, "Free Safe Text"));
-var manager = gui.AddComponent<GUIManager>();
+var manager = Host.AddWired<GUIManager>(gui);
 Host.Set(manager, "configuration", configuration);
-Host.Set(manager, "bottomBar", bar);
+var bottomBar = manager.BottomBar;
+Host.Set(bottomBar, "buttons", new ButtonController[0]);
+Host.Set(bottomBar, "alerts", Enumerable.Range(0, 3).Select(i => Child(bottomBar.gameObject, "Alert " + i)).ToArray());
 gui.SetActive(true);
 
 Host.Step(30);
 Console.WriteLine($"After {Time.time:F2} s, ObjectRotation has turned the coin to {coin.transform.eulerAngles.z:F0} degrees around Z");
 Console.WriteLine($"CalculateAngle from the coin to the target: {CalculateAngle.GetAngle(coin.transform.position, target.transform.position):F0} degrees");
-Console.WriteLine($"Panel open: {manager.ActivePanelId}; the bottom bar says {bar.FreeSafeText.text}");
+Console.WriteLine($"Panel open: {manager.ActivePanelId}; the bottom bar says {bottomBar.FreeSafeText.text}");
 freeBox.FreeBox();
 Console.WriteLine($"Free box taken: pop-up \"Box Reward\" open: {manager.IsPopUpActive("Box Reward")}, coins: {GameData.LoadCoinsAmount()}");
 manager.CloseActivePopUp();
-Console.WriteLine($"Next free box in {bar.FreeSafeText.text}");
+Console.WriteLine($"Next free box in {bottomBar.FreeSafeText.text}");
+manager.OpenSectionWithId("Mail");
+foreach (MailSystemOffer offer in MailSystemContainer.Instance.Offers)
+    Console.WriteLine($"Mail offer: {offer.Status}, {offer.Amount} x {offer.RewardType}");
+Host.SetFocus(false);

@@ -33,7 +33,8 @@ public abstract class SceneTest : IDisposable
     protected static void Relaunch()
     {
         Host.Reset();
-        foreach (Type type in new[] { typeof(PiecesManager), typeof(TokensManager), typeof(Purchases.PurchasesManager) })
+        foreach (Type type in new[] { typeof(PiecesManager), typeof(TokensManager), typeof(Purchases.PurchasesManager),
+                     typeof(MailSystem.MailSystemContainer), typeof(MailSystemCurrentReward) })
             type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         foreach (Type type in typeof(GSLoader).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Hands the rewarded videos that the mediation manager completes on to the events of the rewards
-/// they were shown for.
+/// they were shown for. It fetches the first video; the manager fetches the next one after each.
 /// </summary>
 public static class AdsManager
 {
@@ -12,6 +12,7 @@ public static class AdsManager
     static AdsManager()
     {
         AdManagerFactory.MediationManager.OnRewardedVideoCompleted += onRewardedVideoCompleted;
+        AdManagerFactory.MediationManager.FetchAdOfType(AdType.RewardedVideo, "mail-system");
     }
 
     private static void onRewardedVideoCompleted(string tag)

@@ -39,6 +39,13 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public static Action OnPlayerOpenedBox = () => { };
 
     /// <summary>
+    /// Raised when a mail reward's rewarded video shown through the native bridge completes; the
+    /// mediation manager's videos reach AdsManager's events instead.
+    /// </summary>
+    public static Action OnMailSystemViewAdCompleted = () => { };
+    public static Action OnMailSystemX2ViewAdCompleted = () => { };
+
+    /// <summary>
     /// Set while a store purchase is under way.
     /// </summary>
     public bool buying;
@@ -168,6 +175,14 @@ public class ShopCharacter : Singleton<ShopCharacter>
         GameData.SavePackageToBuy(packs[index].ProductId);
         CurrencyOfferPopUp.SetOfferInfo(currency, index);
         Singleton<GUIManager>.Instance.OpenPopUpWithIdWithoutClosePanel("Currency Offer");
+    }
+
+    /// <summary>
+    /// Shows the rewarded video for a mail reward; its completion reaches AdsManager's events.
+    /// </summary>
+    public void MailSystemAd(string tag)
+    {
+        AdManagerFactory.MediationManager.ShowRewardedVideo(tag);
     }
 
     public void BuyMoreCoinsCancelled()

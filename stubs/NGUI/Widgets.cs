@@ -3,17 +3,30 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    private readonly Callback callback;
+    // A script's method is kept as its target and name, as the inspector keeps it, so copies of a
+    // prefab call the method on their own copy of the script.
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+    private Callback callback;
 
-    public EventDelegate(Callback call) { callback = call; }
+    public EventDelegate(Callback call)
+    {
+        mTarget = call?.Target as MonoBehaviour;
+        if (mTarget != null) mMethodName = call.Method.Name;
+        else callback = call;
+    }
 
     /// <summary>Runs the callback; false when there is none.</summary>
     public bool Execute()
     {
+        if (callback == null && mTarget != null)
+            callback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, mTarget.GetType().GetMethod(mMethodName,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic));
         if (callback == null) return false;
         callback();
         return true;
