@@ -31,6 +31,11 @@ new GSMissionRewardsLoader().Load(rewardsByLevel =>
             string.Join(", ", level.Value.Select(slot => $"slot {slot.Key}: {slot.Value.Key}% for {slot.Value.Value}")));
 });
 
+// The wheel of fortune's prizes, draws and timed event.
+new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
+var wheelPrizes = Prizes.WheelPrizeLoader.Instance;
+var wheel = Singleton<WheelPrizeController>.Instance;
+
 // The mail system's sheet and saved offers, and the free box.
 new GameObject("Mail Sheet").AddComponent<GSMailSystem>();
 new GameObject("Mail").AddComponent<MailSystemController>();
@@ -79,4 +84,9 @@ Console.WriteLine($"Next free box in {bottomBar.FreeSafeText.text}");
 manager.OpenSectionWithId("Mail");
 foreach (MailSystemOffer offer in MailSystemContainer.Instance.Offers)
     Console.WriteLine($"Mail offer: {offer.Status}, {offer.Amount} x {offer.RewardType}");
+foreach (var prize in wheelPrizes.Prizes)
+    Console.WriteLine($"Wheel prize: {prize.prizeAmount} x {prize.prizeType} ({prize.probability}%), else {prize.alternativeAmount} x {prize.alternativeItem}");
+wheel.SelectNumberOfPrizes(3);
+Console.WriteLine("Three spins won: " + string.Join(", ", wheel.PrizeWon.Select(prize => prize.prizeAmount + " x " + prize.prizeType)));
+Console.WriteLine($"Wheel event active: {WheelOfFortuneEventController.IsActive}, next in {WheelOfFortuneEventController.SecondsUntillNextEvent} s");
 Host.SetFocus(false);

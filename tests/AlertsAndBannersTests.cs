@@ -17,7 +17,7 @@ public class AlertsAndBannersTests : SceneTest
             new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Roulette"),
                 Gui.Prefab<MainMenuPanelController>("Skins"), Gui.Prefab<MainMenuPanelController>("Cars") },
             new PopUpController[0]);
-        Host.Step();
+        Host.Step(2);
         GameObject[] alerts = Gui.Field<GameObject[]>(gui.BottomBar, "alerts");
 
         gui.OpenSectionWithId("Gacha");
@@ -49,6 +49,7 @@ public class AlertsAndBannersTests : SceneTest
             GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Garage", "Cars") },
                 new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Cars") },
                 new PopUpController[] { Gui.Prefab<PlainPopUp>("BannerStarterPack"), Gui.Prefab<PlainPopUp>("BannerUnlockAllVehicles") });
+            Host.Step(2);
             var banners = new GameObject("Banners");
             banners.SetActive(false);
             Host.Set(banners.AddComponent<BannersManager>(), "packsOfferedRotationOnMainMenu", new[] { "StarterPack" });

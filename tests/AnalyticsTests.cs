@@ -13,7 +13,7 @@ public class AnalyticsTests : SceneTest
         GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu", "Score") },
             new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<ScorePanelCotnroller>("Score") },
             new PopUpController[] { box, Gui.Prefab<DailyMissionRewardPopUpController>("Daily Reward"), Gui.Prefab<WeeklyMissionRewardPopUpController>("Weekly Reward") });
-        Host.Step();
+        Host.Step(2);
         gui.OpenPopUpWithIdWithoutClosePanel("Box Reward");
         gui.GetComponentInChildren<DailyMissionRewardPopUpController>().Reward = new DailyMission.Reward { item = DailyMission.RewardType.Bill, amount = 20 };
         gui.OpenPopUpWithIdWithoutClosePanel("Daily Reward");

@@ -15,7 +15,7 @@ public class FreeBoxTests : SceneTest
         var box = Gui.Prefab<BoxRewardPopUpController>("Box Reward");
         Host.Set(box, "possibleRewards", new[] { new ShopCharacter.BoxItemInfo { item = ShopCharacter.BoxItem.Shield, amount = 2 } });
         GUIManager gui = Gui.Build(new[] { Gui.Section("Gacha", "Buy Box") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Buy Box") }, new PopUpController[] { box });
-        Host.Step();
+        Host.Step(2);
         GameObject freeAlert = Gui.Field<GameObject[]>(gui.BottomBar, "alerts")[2];
         Assert.Equal("FREE", gui.BottomBar.FreeSafeText.text);
         Assert.True(freeAlert.activeSelf);

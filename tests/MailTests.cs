@@ -42,7 +42,7 @@ public class MailTests : SceneTest
         EventDelegate.Set(Gui.Field<UIButton>(reward, "x2Button").onClick, reward.OnX2ButtonClicked);
         gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu", "Mail System") },
             new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), panel }, new PopUpController[] { reward });
-        Host.Step();
+        Host.Step(2);
         offers = Gui.Field<MailSystemOfferController[]>(gui.GetComponentInChildren<MailSystemPanelController>(), "offers");
         popUp = gui.GetComponentInChildren<MailSystemRewardPopUpController>();
     }

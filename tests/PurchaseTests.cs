@@ -20,7 +20,7 @@ public class PurchaseTests : SceneTest
         Host.Set(offerPrefab, "notEnoughCoinsLocalizationId", "TEXTOS/NOT_ENOUGH_COINS");
         gui = Gui.Build(new[] { Gui.Section("Garage", "Skins") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Skins") },
             new PopUpController[] { offerPrefab, Gui.Prefab<PurchaseWithPiecesPopUpController>("PurchaseWithPieces") });
-        Host.Step();
+        Host.Step(2);
         offer = gui.GetComponentInChildren<CurrencyOfferPopUp>();
         withPieces = gui.GetComponentInChildren<PurchaseWithPiecesPopUpController>();
     }

@@ -34,7 +34,7 @@ public class RatingTests : SceneTest
         }
         gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu") },
             new PopUpController[] { prefab });
-        Host.Step();
+        Host.Step(2);
         return gui.GetComponentInChildren<RateMePanel>();
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,8 +53,12 @@ public class GUIManager : Singleton<GUIManager>
         }
     }
 
-    private void Start()
+    /// <summary>
+    /// Opens the first section a frame after the start, once every panel has run its own Start.
+    /// </summary>
+    private IEnumerator Start()
     {
+        yield return null;
         if (activeSection == null && configuration.SectionsInfo.Length > 0)
         {
             OpenSectionWithId(configuration.SectionsInfo[0].Id);

@@ -48,8 +48,7 @@ namespace UnityEngine
             return clone;
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Scene.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Scene.LiveComponents().OfType<T>().FirstOrDefault();
 
         public override string ToString() => name;
     }
@@ -310,6 +309,9 @@ namespace UnityEngine
             foreach (Transform child in go.transform.Cast<Transform>().ToArray())
                 if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, wasActive);
         }
+
+        internal static IEnumerable<Component> LiveComponents() =>
+            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).ToArray();
 
         internal static IEnumerable<MonoBehaviour> LiveBehaviours() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components.OfType<MonoBehaviour>())
