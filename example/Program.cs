@@ -31,6 +31,9 @@ new GSMissionRewardsLoader().Load(rewardsByLevel =>
             string.Join(", ", level.Value.Select(slot => $"slot {slot.Key}: {slot.Value.Key}% for {slot.Value.Value}")));
 });
 
+// The mission system's start.
+var missionSystem = new GameObject("Missions").AddComponent<MissionSystemController>();
+
 // The wheel of fortune's prizes, draws and timed event.
 new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
 var wheelPrizes = Prizes.WheelPrizeLoader.Instance;
@@ -89,4 +92,7 @@ foreach (var prize in wheelPrizes.Prizes)
 wheel.SelectNumberOfPrizes(3);
 Console.WriteLine("Three spins won: " + string.Join(", ", wheel.PrizeWon.Select(prize => prize.prizeAmount + " x " + prize.prizeType)));
 Console.WriteLine($"Wheel event active: {WheelOfFortuneEventController.IsActive}, next in {WheelOfFortuneEventController.SecondsUntillNextEvent} s");
+var current = missionSystem.CurrentMission;
+Console.WriteLine("Missions loaded: " + string.Join(", ", missionSystem.Dependencies.GetInstance<MissionsDictionary>().Keys) + "; current mission: " +
+    (current == null ? "none" : $"{current.Id}, {current.CurrentAmount}/{current.TargetAmount}, {current.CompletionFormat.AttempCount} tries"));
 Host.SetFocus(false);

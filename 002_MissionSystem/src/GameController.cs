@@ -6,4 +6,17 @@ using System;
 public class GameController : Singleton<GameController>
 {
     public static Action OnNewHighScoreAchieved = () => { };
+
+    /// <summary>
+    /// Raised when a game, from the start of the race to its end, is over.
+    /// </summary>
+    public static event Action OnGameFinished = () => { };
+
+    /// <summary>
+    /// Ends the game being played.
+    /// </summary>
+    public void EndPlaying()
+    {
+        OnGameFinished();
+    }
 }

@@ -102,6 +102,11 @@ public static class GameData
         }
     }
 
+    public static void SaveMultipleRacesMissionProgress(string key, int progress)
+    {
+        PlayerPrefs.SetInt("MultipleRacesMission" + key, progress);
+    }
+
     public static void SaveToDisk()
     {
         PlayerPrefs.Save();

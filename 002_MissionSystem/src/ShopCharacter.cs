@@ -36,6 +36,18 @@ public class ShopCharacter : Singleton<ShopCharacter>
         public CurrencyType priceType;
     }
 
+    /// <summary>
+    /// A playable character: its vehicle's upgrade levels and its object in the scene.
+    /// </summary>
+    [Serializable]
+    public class CharacterData
+    {
+        public int nitroLevel;
+        public int magnetLevel;
+        public int multScoreLevel;
+        public GameObject player;
+    }
+
     public static Action OnPlayerOpenedBox = () => { };
 
     /// <summary>
@@ -50,6 +62,8 @@ public class ShopCharacter : Singleton<ShopCharacter>
     /// </summary>
     public bool buying;
 
+    public CharacterData[] players;
+
     public ItemData[] nitroLevels;
     public ItemData[] shieldLevels;
     public ItemData[] multScoreLevels;
@@ -58,6 +72,19 @@ public class ShopCharacter : Singleton<ShopCharacter>
     /// The character or vehicle the "PurchaseWithPieces" pop-up is about.
     /// </summary>
     public PurchaseInfo CurrentPurchaseWithPieces { get; set; }
+
+    /// <summary>
+    /// The index of the selected player, as saved.
+    /// </summary>
+    public int GetSelectedPlayer()
+    {
+        return PlayerPrefs.GetInt("SelectedPlayer", 0);
+    }
+
+    public GameObject GetPlayer()
+    {
+        return players[GetSelectedPlayer()].player;
+    }
 
     /// <summary>
     /// Adds coins, or spends them when negative; with a concept the change is reported to analytics.
@@ -136,7 +163,7 @@ public class ShopCharacter : Singleton<ShopCharacter>
     /// </summary>
     public void BuySkin(int index)
     {
-        CharacterData character = PurchasesManager.Instance.Characters[index];
+        Purchases.CharacterData character = PurchasesManager.Instance.Characters[index];
         if (character.GameCurrencyPurchase.Buy(character.Id))
         {
             PurchasesManager.Instance.UnlockCharacter(index);

@@ -26,9 +26,9 @@ public class ShopMission : Mission
     /// </summary>
     private static bool nitroLevelChecker(int objective)
     {
-        for (int i = 0; i < ShopCharacter.instance.players.Length; i++)
+        for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.instance.players[i].nitroLevel >= objective)
+            if (ShopCharacter.Instance.players[i].nitroLevel >= objective)
             {
                 return true;
             }
@@ -38,9 +38,9 @@ public class ShopMission : Mission
 
     private static bool magnetLevelChecker(int objective)
     {
-        for (int i = 0; i < ShopCharacter.instance.players.Length; i++)
+        for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.instance.players[i].magnetLevel >= objective)
+            if (ShopCharacter.Instance.players[i].magnetLevel >= objective)
             {
                 return true;
             }
@@ -50,9 +50,9 @@ public class ShopMission : Mission
 
     private static bool multiplierLevelChecker(int objective)
     {
-        for (int i = 0; i < ShopCharacter.instance.players.Length; i++)
+        for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.instance.players[i].multScoreLevel >= objective)
+            if (ShopCharacter.Instance.players[i].multScoreLevel >= objective)
             {
                 return true;
             }
@@ -65,6 +65,6 @@ public class ShopMission : Mission
     /// </summary>
     private static bool carUsedChecker(int objective)
     {
-        return ShopCharacter.instance.GetPlayer() == ShopCharacter.instance.players[objective].player;
+        return ShopCharacter.Instance.GetPlayer() == ShopCharacter.Instance.players[objective].player;
     }
 }

@@ -96,6 +96,10 @@ namespace MissionSystem
 				// Called without a null check, unlike the success path.
 				missionLoaded(null);
 			}
+			catch (System.InvalidOperationException)
+			{
+				missionLoaded(null);
+			}
 			finally
 			{
 				fileStream.Close();

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace MissionSystem
+{
+    /// <summary>
+    /// The missions, by id.
+    /// </summary>
+    public class MissionsDictionary : Dictionary<string, Mission>
+    {
+    }
+}
