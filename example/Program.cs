@@ -31,6 +31,24 @@ new GSMissionRewardsLoader().Load(rewardsByLevel =>
             string.Join(", ", level.Value.Select(slot => $"slot {slot.Key}: {slot.Value.Key}% for {slot.Value.Value}")));
 });
 
+// A race: the player with the reactor skill, and the camera that follows it.
+var player = new GameObject("Player");
+player.SetActive(false);
+var controller = player.AddComponent<Controller>();
+Host.AddWired<PlayerReactorController>(player);
+var reactor = player.AddComponent<ReactorSkill>();
+var curve = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
+foreach (var (field, value) in new (string, object)[] { ("useType", VehicleSkill.UseType.Duration), ("durationInSeconds", 3f), ("cooldownInSeconds", 5f),
+             ("analyticsId", "Reactor"), ("reactorStartRotation", curve), ("reactorFallRotation", curve), ("maxRotation", 20f),
+             ("playerHeightWhenUsingReactor", 6f), ("timeUntillPlayerReachesMaxHeight", 1f) })
+    Host.Set(reactor, field, value);
+player.SetActive(true);
+GameController.Instance.player = player;
+var cameraObject = new GameObject("Camera") { tag = "MainCamera" };
+cameraObject.AddComponent<Camera>();
+cameraObject.AddComponent<Animation>();
+var follow = Host.AddWired<CameraFollow>(cameraObject);
+
 // The mission system's start.
 var missionSystem = new GameObject("Missions").AddComponent<MissionSystemController>();
 
@@ -79,6 +97,14 @@ gui.SetActive(true);
 Host.Step(30);
 Console.WriteLine($"After {Time.time:F2} s, ObjectRotation has turned the coin to {coin.transform.eulerAngles.z:F0} degrees around Z");
 Console.WriteLine($"CalculateAngle from the coin to the target: {CalculateAngle.GetAngle(coin.transform.position, target.transform.position):F0} degrees");
+follow.TargetDistance = -8;
+follow.Init(player.transform);
+GameController.Instance.StartPlaying();
+reactor.ActivateSkill();
+Host.Run(1.5f);
+Console.WriteLine($"Race: reactor on, the player flies at height {player.transform.position.y:F1}, race speed {GameAttribute.Instance.CurrentRaceSpeed}, the camera at {follow.transform.position}");
+Host.Run(2f);
+Console.WriteLine($"Race: the player has landed at height {player.transform.position.y:F1}, race speed {GameAttribute.Instance.CurrentRaceSpeed}, skill cooldown left {reactor.CooldownRemainingTime:F1} s");
 Console.WriteLine($"Panel open: {manager.ActivePanelId}; the bottom bar says {bottomBar.FreeSafeText.text}");
 freeBox.FreeBox();
 Console.WriteLine($"Free box taken: pop-up \"Box Reward\" open: {manager.IsPopUpActive("Box Reward")}, coins: {GameData.LoadCoinsAmount()}");

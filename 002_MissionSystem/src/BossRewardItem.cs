@@ -37,12 +37,12 @@ public class BossRewardItem : Item {
 			}
 			else if(reward.Currency == Purchases.CurrencyType.Coin)
 			{
-				GameAttribute.gameAttribute.coin += reward.Amount;
+				GameAttribute.Instance.coin += reward.Amount;
 				AnalyticsManager.GenerateOneCurrencyBalance("GameplayBoss" + (BossManager.Instance.GameLevel - 1), reward.Amount, Purchases.CurrencyType.Coin);
 			}
 			else if(reward.Currency == Purchases.CurrencyType.Buck)
 			{
-				GameAttribute.gameAttribute.GameplayBucksAmount += reward.Amount;
+				GameAttribute.Instance.GameplayBucksAmount += reward.Amount;
 				AnalyticsManager.GenerateOneCurrencyBalance("GameplayBoss" + (BossManager.Instance.GameLevel - 1), reward.Amount, Purchases.CurrencyType.Buck);
 			}
 

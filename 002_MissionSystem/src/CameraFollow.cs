@@ -170,13 +170,13 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     IEnumerator normalBehaviour()
     {
-        while (GameAttribute.gameAttribute.isPlaying)
+        while (GameAttribute.Instance.isPlaying)
         {
             float xposSpeed = 5f * Time.deltaTime * updateTransformMultiplyFactor;
             float yposSpeed = 5f * Time.deltaTime * updateTransformMultiplyFactor;
             // Game speed is used directly as the lerp weight; values of 1 or more lock z to the
             // target, and Mathf.Lerp clamps larger values.
-            float zposSpeed = GameAttribute.gameAttribute.speed;
+            float zposSpeed = GameAttribute.Instance.speed;
             posCamera.x = Mathf.Lerp(posCamera.x, target.position.x + offsetToPlayer.x, xposSpeed);
 
             //de be en cuando un pequeño temblor de la camara se energia
@@ -262,7 +262,7 @@ public class CameraFollow : MonoBehaviour
             Vector3 position = Vector3.Lerp(originalPosition, target.position + offsetToPlayer, lerpValue);
             // z uses the stored posCamera rather than the original position, so it follows game
             // speed like normalBehaviour.
-            position.z = Mathf.Lerp(posCamera.z, target.position.z + offsetToPlayer.z, GameAttribute.gameAttribute.speed);
+            position.z = Mathf.Lerp(posCamera.z, target.position.z + offsetToPlayer.z, GameAttribute.Instance.speed);
             transform.position = position;
 
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(eulerAngleToPlayer), lerpValue);
@@ -288,11 +288,11 @@ public class CameraFollow : MonoBehaviour
         posCamera.x = 0f;
         float lastTargetPosition = target.position.y;
 
-        while (GameAttribute.gameAttribute.isPlaying)
+        while (GameAttribute.Instance.isPlaying)
         {
             float xposSpeed = 5f * Time.deltaTime * updateTransformMultiplyFactor;
             float yposSpeed = 5f * Time.deltaTime * updateTransformMultiplyFactor;
-            float zposSpeed = GameAttribute.gameAttribute.speed;
+            float zposSpeed = GameAttribute.Instance.speed;
 
             // Follows in y only while the camera is at or below its wanted height, or while the
             // runner falls and the camera is above where it started. That holds the camera at the

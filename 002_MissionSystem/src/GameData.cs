@@ -36,6 +36,14 @@ public static class GameData
         PlayerPrefs.SetInt("Tokens", amount);
     }
 
+    /// <summary>
+    /// How many races the player has run.
+    /// </summary>
+    public static int RacesCount
+    {
+        get { return PlayerPrefs.GetInt("RacesCount", 0); }
+    }
+
     public static int LoadHighScore()
     {
         return PlayerPrefs.GetInt("HighScore", 0);

@@ -81,6 +81,14 @@ public class ShopCharacter : Singleton<ShopCharacter>
         return PlayerPrefs.GetInt("SelectedPlayer", 0);
     }
 
+    /// <summary>
+    /// The selected vehicle, as saved.
+    /// </summary>
+    public VehicleData GetSelectedVehicleData()
+    {
+        return PurchasesManager.Instance.Vehicles[PlayerPrefs.GetInt("SelectedVehicle", 0)];
+    }
+
     public GameObject GetPlayer()
     {
         return players[GetSelectedPlayer()].player;

@@ -66,7 +66,7 @@ public abstract class VehicleSkill : MonoBehaviour
             }
         }
 
-        string level = BossManager.Instance.gameLavelAsString + "_" + GameAttribute.gameAttribute.saveMeCount;
+        string level = BossManager.Instance.gameLavelAsString + "_" + GameAttribute.Instance.saveMeCount;
         string vehicle = ShopCharacter.Instance.GetSelectedVehicleData().ReferenceId + (ShopBannerController.TrialPeriodEnabled ? "try" : string.Empty);
         string idContent = vehicle + "_" + analyticsId;
 

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: the Transform hierarchy, with local and world position and rotation.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -99,6 +100,15 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
+        }
+
+        /// <summary>Turns the forward axis toward the point, keeping the up axis upward.</summary>
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 f = (worldPosition - position).normalized;
+            if (f == Vector3.zero) return;
+            float yaw = (float)Math.Atan2(f.x, f.z), pitch = -(float)Math.Asin(f.y);
+            rotation = Quaternion.Euler(new Vector3(pitch * 180 / Mathf.PI, yaw * 180 / Mathf.PI, 0));
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)

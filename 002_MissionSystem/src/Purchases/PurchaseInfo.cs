@@ -58,6 +58,11 @@ namespace Purchases
     [Serializable]
     public class VehicleData : PurchaseInfo
     {
+        /// <summary>
+        /// The name the vehicle is reported by.
+        /// </summary>
+        public string ReferenceId;
+
         public int NitroMinLevel;
         public int NitroMaxLevel;
         public int ShieldMinLevel;

@@ -1,0 +1,6 @@
+/// <summary>
+/// An item the player collects.
+/// </summary>
+public class CollectableType : Item
+{
+}
