@@ -76,7 +76,7 @@ public class GameplayTests : SceneTest
         var prefab = Host.AddWired<Fireball>(Host.Prefab(new GameObject("Fireball")));
         Gui.Field<GameObject>(prefab, "model").AddComponent<ParticleSystem>();
         Host.Set(prefab, "invulnerableLayers", (LayerMask)(1 << 9));
-        Host.Set(prefab, "destroyableItemTypes", new[] { Item.TypeItem.Vertical });
+        Host.Set(prefab, "destroyableItemTypes", new[] { Item.TypeItem.Vertical_Coins });
         Host.Set(prefab, "secondsUntilFireballConsumes", 0.5f);
         var skill = Host.AddWired<FireballSkill>(player);
         Host.Set(player.GetComponent<Pool>(), "prefab", prefab.gameObject);
@@ -123,7 +123,7 @@ public class GameplayTests : SceneTest
         Host.Run(0.6f);
         Assert.False(fireball.gameObject.activeSelf);
 
-        GameObject ramp = Obstacle(true, Item.TypeItem.Vertical), wall = Obstacle(false, Item.TypeItem.Vertical), other = Obstacle(false, Item.TypeItem.Null);
+        GameObject ramp = Obstacle(true, Item.TypeItem.Vertical_Coins), wall = Obstacle(false, Item.TypeItem.Vertical_Coins), other = Obstacle(false, Item.TypeItem.Null);
         var shield = new GameObject("Shielded enemy").AddComponent<ControllerEnemyRandom>();
         skill.ActivateSkill();
         Assert.Same(fireball, UnityEngine.Object.FindObjectOfType<Fireball>());

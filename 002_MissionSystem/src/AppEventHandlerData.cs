@@ -5,6 +5,16 @@ using UnityEngine;
 /// </summary>
 public class AppEventHandlerData : ScriptableObject
 {
+    /// <summary>
+    /// The publishing accounts the app can be built for.
+    /// </summary>
+    public enum Account
+    {
+        Main,
+        Partner
+    }
+
+    public Account account;
     public string BundleId;
     public string BundleVersion;
     public string GameName;

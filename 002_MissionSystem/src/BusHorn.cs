@@ -38,7 +38,7 @@ public class BusHorn : MonoBehaviour {
         // Stops and resets while not playing, or when nothing is near and no flash is in progress
         // or the flash limit is reached. A flash already under way keeps going while count stays
         // below max.
-        if ( !GameAttribute.gameAttribute.isPlaying || ((GameController.instace==null || !IsNear()) && (!flashing || numFlashes>=maxFlashes))){
+        if ( !GameAttribute.Instance.isPlaying || ((GameController.Instance==null || !IsNear()) && (!flashing || numFlashes>=maxFlashes))){
 			Reset ();
 			return;
 		}
@@ -73,7 +73,7 @@ public class BusHorn : MonoBehaviour {
     /// </summary>
     protected virtual bool IsNear()
     {
-        Controller player = GameController.instace.GetPlayerController();
+        Controller player = GameController.Instance.GetPlayerController();
         if (player != null)
         {
             Vector3 dir = transform.position - player.transform.position;
@@ -84,7 +84,7 @@ public class BusHorn : MonoBehaviour {
             }
         }
 
-        foreach (ControllerEnemyRandom enemy in GameController.instace.GetEnemyRandomController())
+        foreach (ControllerEnemyRandom enemy in GameController.Instance.GetEnemyRandomController())
         {
             Vector3 dir = transform.position - enemy.transform.position;
             float dist = dir.magnitude;
@@ -95,7 +95,7 @@ public class BusHorn : MonoBehaviour {
         }
 
         // The XL rival is dereferenced without a null check, so it must exist whenever this runs.
-        ControllerEnemyRandom enemyRandomXL = GameController.instace.GetEnemyRandomControllerXL();
+        ControllerEnemyRandom enemyRandomXL = GameController.Instance.GetEnemyRandomControllerXL();
         float magnitudeDistCarXl = (transform.position - enemyRandomXL.transform.position).magnitude;
         if (magnitudeDistCarXl <= distOn &&
             item.GetBoxMin().z > enemyRandomXL.GetBoxMax().z &&

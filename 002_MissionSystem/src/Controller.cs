@@ -8,6 +8,13 @@ using UnityEngine;
 public class Controller : MonoBehaviour
 {
     public static Action OnReactorStopped = () => { };
+    public static Action<int> OnPlayerGotCoinsFromCop = coinAmount => { };
+    public static Action<Item> OnPlayerGotItem = item => { };
+
+    /// <summary>
+    /// Where the character sits in the vehicle.
+    /// </summary>
+    public GameObject pilot;
 
     /// <summary>
     /// Seconds of sprint (nitro) and of head start left.
@@ -25,6 +32,19 @@ public class Controller : MonoBehaviour
     public VehicleSkill Skill { get { return GetComponent<VehicleSkill>(); } }
 
     public bool HasSkill { get { return Skill != null; } }
+
+    /// <summary>
+    /// The corners of the vehicle's collider box.
+    /// </summary>
+    public Vector3 GetBoxMin()
+    {
+        return GetComponentInChildren<Collider>().bounds.min;
+    }
+
+    public Vector3 GetBoxMax()
+    {
+        return GetComponentInChildren<Collider>().bounds.max;
+    }
 
     public bool IsSprintActive()
     {

@@ -7,6 +7,11 @@ public class GameAttribute : Singleton<GameAttribute>
 {
     [SerializeField] private float raceSpeed = 10f;
 
+    /// <summary>
+    /// Raised with where a score came from and how much it was.
+    /// </summary>
+    public static System.Action<string, float> OnPlayerScores = (scoreSource, score) => { };
+
     public bool isPlaying;
 
     /// <summary>

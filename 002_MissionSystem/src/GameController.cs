@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -26,6 +27,34 @@ public class GameController : Singleton<GameController>
     public float raceTime;
 
     public int magicBoxCount;
+
+    [SerializeField] private List<ControllerEnemyRandom> enemyRandomControllers = new List<ControllerEnemyRandom>();
+    [SerializeField] private ControllerEnemyRandom enemyRandomControllerXL;
+
+    /// <summary>
+    /// What each coin picked up is worth in the race.
+    /// </summary>
+    public int CurrenCoinMultiplier = 1;
+
+    /// <summary>
+    /// The last tutorial step the player has passed; -1 before the first.
+    /// </summary>
+    public int TutorialStepPassed { get; private set; } = -1;
+
+    public List<ControllerEnemyRandom> GetEnemyRandomController()
+    {
+        return enemyRandomControllers;
+    }
+
+    public ControllerEnemyRandom GetEnemyRandomControllerXL()
+    {
+        return enemyRandomControllerXL;
+    }
+
+    public void PassColliderStep(int step)
+    {
+        TutorialStepPassed = step;
+    }
 
     public Controller GetPlayerController()
     {

@@ -18,12 +18,35 @@ public class Item : MonoBehaviour
         ItemCoinMultiplyX10,
         ItemBillMultiplyX2,
         ItemSprint,
-        Vertical
+        Vertical_Coins
     }
 
     public TypeItem itemType;
     public bool itemActive;
     public ParticleSystem[] particles;
+
+    /// <summary>
+    /// The road pattern the item was laid with.
+    /// </summary>
+    public int currentPatternIndex;
+
+    public bool IsItemActive()
+    {
+        return itemActive;
+    }
+
+    /// <summary>
+    /// The corners of the item's collider box.
+    /// </summary>
+    public Vector3 GetBoxMin()
+    {
+        return GetComponentInChildren<Collider>().bounds.min;
+    }
+
+    public Vector3 GetBoxMax()
+    {
+        return GetComponentInChildren<Collider>().bounds.max;
+    }
 
     public virtual void Enable()
     {
@@ -31,12 +54,13 @@ public class Item : MonoBehaviour
     }
 
     /// <summary>
-    /// The controller picks the item up: an active item hides.
+    /// The controller picks the item up: an active item is reported and hides.
     /// </summary>
     public virtual void ItemGet(Controller controller)
     {
         if (itemActive)
         {
+            Controller.OnPlayerGotItem(this);
             HideObj();
         }
     }

@@ -1,8 +1,35 @@
+using System;
+using UnityEngine;
+
 /// <summary>
-/// Lays the road's patterns ahead of the player.
+/// Lays the road's patterns ahead of the player, in the theme in force, and the tutorial's.
 /// </summary>
 public class PatternSystem : Singleton<PatternSystem>
 {
+    /// <summary>
+    /// A step of the tutorial: the pattern its items are laid with.
+    /// </summary>
+    [Serializable]
+    public class TutorialPatternEntry
+    {
+        public int itemPattern;
+    }
+
+    [SerializeField] private int[] themeIds = { 0 };
+
+    public TutorialPatternEntry[] tutorialPattern = new TutorialPatternEntry[0];
+
+    public event Action OnCurrentThemeIndexChanged = () => { };
+
+    public int CurrentThemeIndex { get; private set; }
+
+    public int CurrentThemeId { get { return themeIds[CurrentThemeIndex]; } }
+
+    public void SetCurrentThemeIndex(int themeIndex)
+    {
+        CurrentThemeIndex = themeIndex;
+        OnCurrentThemeIndexChanged();
+    }
     public bool AirPatternInstantiationAllowed { get; set; }
 
     /// <summary>

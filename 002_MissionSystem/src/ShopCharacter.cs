@@ -51,6 +51,11 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public static Action OnPlayerOpenedBox = () => { };
 
     /// <summary>
+    /// Raised when the player selects another character.
+    /// </summary>
+    public static Action OnCharacterSelected = () => { };
+
+    /// <summary>
     /// Raised when a mail reward's rewarded video shown through the native bridge completes; the
     /// mediation manager's videos reach AdsManager's events instead.
     /// </summary>
@@ -63,6 +68,12 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public bool buying;
 
     public CharacterData[] players;
+
+    /// <summary>
+    /// The models shown for each character and vehicle of the catalogue, in its order.
+    /// </summary>
+    [SerializeField] private GameObject[] characterModels = new GameObject[0];
+    [SerializeField] private GameObject[] vehicleModels = new GameObject[0];
 
     public ItemData[] nitroLevels;
     public ItemData[] shieldLevels;
@@ -81,12 +92,29 @@ public class ShopCharacter : Singleton<ShopCharacter>
         return PlayerPrefs.GetInt("SelectedPlayer", 0);
     }
 
+    private static int selectedCharacter { get { return PlayerPrefs.GetInt("SelectedCharacter", 0); } }
+
+    private static int selectedVehicle { get { return PlayerPrefs.GetInt("SelectedVehicle", 0); } }
+
+    public string SelectedCharacterId { get { return PurchasesManager.Instance.Characters[selectedCharacter].Id; } }
+
+    public GameObject SelectedCharacterModel { get { return characterModels[selectedCharacter]; } }
+
+    public GameObject SelectedVehicleModel { get { return vehicleModels[selectedVehicle]; } }
+
+    public void SelectCharacter(int index)
+    {
+        PlayerPrefs.SetInt("SelectedCharacter", index);
+        GameData.SaveToDisk();
+        OnCharacterSelected();
+    }
+
     /// <summary>
     /// The selected vehicle, as saved.
     /// </summary>
     public VehicleData GetSelectedVehicleData()
     {
-        return PurchasesManager.Instance.Vehicles[PlayerPrefs.GetInt("SelectedVehicle", 0)];
+        return PurchasesManager.Instance.Vehicles[selectedVehicle];
     }
 
     public GameObject GetPlayer()

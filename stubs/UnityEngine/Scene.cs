@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: cameras, colliders, animations, input and audio sources keep their
-// state; nothing is drawn, simulated or heard. A collision reaches a script when the host sends
+// Stand-in for the Unity engine: cameras, colliders, renderers, shaders, the screen, animations, input
+// and audio sources keep their state; nothing is drawn or heard, and physics only casts rays at boxes. A collision reaches a script when the host sends
 // OnCollisionEnter2D or OnTriggerEnter to its object, as physics would.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -12,7 +14,57 @@ namespace UnityEngine
             System.Linq.Enumerable.OfType<Camera>(Scene.LiveComponents()), c => c.enabled && c.CompareTag("MainCamera"));
     }
 
-    public class Collider : Component { }
+    public struct Bounds
+    {
+        public Vector3 min, max;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            min = center - size * 0.5f;
+            max = center + size * 0.5f;
+        }
+    }
+
+    /// <summary>A collider is a point at its object unless it has a size.</summary>
+    public class Collider : Component
+    {
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    /// <summary>A box aligned with the world axes, at center from its object, scaled with it.</summary>
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+
+        public override Bounds bounds => new Bounds(transform.position + center, Vector3.Scale(size, transform.localScale));
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    /// <summary>Global shader values, kept for whoever reads them.</summary>
+    public static class Shader
+    {
+        internal static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+
+        public static void SetGlobalFloat(string name, float value) => globals[name] = value;
+
+        public static void SetGlobalVector(string name, Vector4 value) => globals[name] = value;
+
+        public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out object value) ? (float)value : 0f;
+    }
+
+    /// <summary>The screen's size in pixels, which the host sets.</summary>
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+    }
 
     public class Collider2D : Behaviour { }
 

@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine: the log, the platform, saved preferences and the inspector's
-// attributes. Physics and particle systems keep their state and do nothing more.
+// Stand-in for the Unity engine: the log, the platform, saved preferences, ray casts at box colliders
+// and the inspector's attributes. Particle systems keep their state and do nothing more.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -130,13 +131,31 @@ namespace UnityEngine
         public Vector3 point { get; set; }
     }
 
-    /// <summary>The stand-in has no colliders, so no ray hits anything.</summary>
     public static class Physics
     {
+        /// <summary>Casts the ray at the box colliders on the mask's layers; the hit is the nearest box face met.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
-            return false;
+            float nearest = float.MaxValue;
+            foreach (BoxCollider box in Scene.LiveComponents().OfType<BoxCollider>())
+            {
+                if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
+                Bounds b = box.bounds;
+                float enter = 0, exit = maxDistance;
+                bool missed = false;
+                foreach (var (o, d, min, max) in new[] { (origin.x, direction.x, b.min.x, b.max.x), (origin.y, direction.y, b.min.y, b.max.y), (origin.z, direction.z, b.min.z, b.max.z) })
+                {
+                    if (Math.Abs(d) < 1e-9f) { missed |= o < min || o > max; continue; }
+                    float t1 = (min - o) / d, t2 = (max - o) / d;
+                    enter = Math.Max(enter, Math.Min(t1, t2));
+                    exit = Math.Min(exit, Math.Max(t1, t2));
+                }
+                if (missed || enter > exit || enter >= nearest) continue;
+                nearest = enter;
+                hitInfo = new RaycastHit { point = origin + direction * enter };
+            }
+            return nearest < float.MaxValue;
         }
     }
 

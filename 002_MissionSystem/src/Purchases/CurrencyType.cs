@@ -10,6 +10,7 @@ namespace Purchases
         CommonPiece,
         RarePiece,
         EpicPiece,
-        Token
+        Token,
+        RealMoney
     }
 }

@@ -17,6 +17,7 @@ namespace Purchases
         public int NitroAmount;
         public int ShieldAmount;
         public int MultiplierAmount;
+        public bool UnlocksCharacters;
 
         public bool IsPackUnlocked()
         {

@@ -16,6 +16,13 @@ namespace Purchases
         public Pack[] Packs;
         public bool HideGameCurrencyPurchasesModel;
 
+        /// <summary>
+        /// Whether the game has characters to choose, and whether they all share one model.
+        /// </summary>
+        public bool CharactersAvailable;
+        public bool CharactersUseCommonModel;
+        public GameObject CharacterCommonModel;
+
         public event Action<int> OnVehicleUnlocked = index => { };
         public event Action<int> OnCharacterUnlocked = index => { };
 
