@@ -22,6 +22,13 @@ public class Controller : MonoBehaviour
     public float timeSprint;
     public float timeHeadStart;
 
+    /// <summary>
+    /// Seconds of magnet and of score multiplier left; isMultiply while the multiplier lasts.
+    /// </summary>
+    public float timeMagnet;
+    public float timeMultiply;
+    public bool isMultiply;
+
     public bool NonStopPickedUp;
 
     private float groundHeight;
@@ -57,11 +64,15 @@ public class Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// The camera widens to its sprint field of view while the player's sprint lasts.
+    /// The power-ups wear off; the camera widens to its sprint field of view while the player's
+    /// sprint lasts.
     /// </summary>
     private void Update()
     {
         timeHeadStart = Mathf.Max(0, timeHeadStart - Time.deltaTime);
+        timeMagnet = Mathf.Max(0, timeMagnet - Time.deltaTime);
+        timeMultiply = Mathf.Max(0, timeMultiply - Time.deltaTime);
+        isMultiply = timeMultiply > 0;
         bool sprinting = IsSprintActive();
         timeSprint = Mathf.Max(0, timeSprint - Time.deltaTime);
         if (GetType() == typeof(Controller) && CameraFollow.Instance != null && CameraFollow.Instance.MainCamera != null)

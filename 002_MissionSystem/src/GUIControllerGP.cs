@@ -189,19 +189,19 @@ public class GUIControllerGP : MonoBehaviour
 		isiOSorAndroid = Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android;
 		cameraScore.SetActive(false);
 		//
-		SetTotalCoins(GameData.LoadCoin());
-		SetTotalBills(GameData.LoadBill());
+		SetTotalCoins(GameData.LoadCoinsAmount());
+		SetTotalBills(GameData.LoadBucksAmount());
 		SetHighScore(GameData.LoadHighScore());
 		defHighScoreColor = highScore.color;
 		//
-		freeCoins.text = string.Empty + ShopCharacter.instance.freeCoins;
+		freeCoins.text = string.Empty + ShopCharacter.Instance.freeCoins;
 		for (int i=0; i<buyCoinsAmount.Length; i++)
 		{
-			buyCoinsAmount[i].text = string.Empty + ShopCharacter.instance.buyCoinsAmount[i];
+			buyCoinsAmount[i].text = string.Empty + ShopCharacter.Instance.buyCoinsAmount[i];
 		}
 		for (int i=0; i<buyBillsAmount.Length; i++)
 		{
-			buyBillsAmount[i].text = string.Empty + ShopCharacter.instance.buyBillsAmount[i];
+			buyBillsAmount[i].text = string.Empty + ShopCharacter.Instance.buyBillsAmount[i];
 		}
 		if (GameData.LoadCoinsx2() == true)
 		{
@@ -250,7 +250,7 @@ public class GUIControllerGP : MonoBehaviour
 		// it again when the race starts.
 		DisablePauseBtt();						//disable el pause button al seleccionar el coche (para que no te puedan pausar durante la animacion o la cuenta atras)
 		x2score.gameObject.SetActive(false);
-		GameController.instace.TutorialHide();
+		GameController.Instance.TutorialHide();
 		scoreAdd.gameObject.SetActive(false);
 		//se apaga las bars del gameplay para volver a pedirlas luego
 		HideItemBar(itemBar1.transform, itemIcon1);
@@ -297,18 +297,18 @@ public class GUIControllerGP : MonoBehaviour
 			AbortCountDown();
 		}
 		//
-		SoundManager.instance.StopScore();
+		SoundManager.Instance.Stop("Score");
 		//
-		ShopCharacter.instance.Init();
+		ShopCharacter.Instance.Init();
 	}
 	
 	void Update()
 	{
-		if ( GameController.instace.IsPlaying() )
+		if ( GameController.Instance.IsPlaying() )
 		{
-			score.text = string.Empty + (int) (GameAttribute.gameAttribute).distance;
-			coins.text = string.Empty + (int) (GameAttribute.gameAttribute).coin;
-			bills.text = string.Empty + (int) (GameAttribute.gameAttribute).bill;
+			score.text = string.Empty + (int) (GameAttribute.Instance).distance;
+			coins.text = string.Empty + (int) (GameAttribute.Instance).coin;
+			bills.text = string.Empty + (int) GameAttribute.Instance.GameplayBucksAmount;
 			//
 			UpdateNitro();
 			UpdateMagnet();
@@ -324,14 +324,14 @@ public class GUIControllerGP : MonoBehaviour
 	{
 		// Waits a single frame for PatternSystem. If it is still null after that, the next line
 		// throws.
-		if (PatternSystem.instance == null)
+		if (PatternSystem.Instance == null)
 		{
 			yield return 0;
 		}
 		//
-		while (PatternSystem.instance.loadingComplete == false)
+		while (PatternSystem.Instance.loadingComplete == false)
 		{
-			loadingBar.value = PatternSystem.instance.loadingPercent / 100f;
+			loadingBar.value = PatternSystem.Instance.loadingPercent / 100f;
 			yield return 0;
 		}
 		//
@@ -402,11 +402,11 @@ public class GUIControllerGP : MonoBehaviour
 		panelTienda.SetActive(true);
 		panelCoinsAndBills.SetActive(false);
 		panelOptions.SetActive(false);
-		ShopCharacter.instance.StartCoroutine(ShopCharacter.instance.SetItemsCost());
+		ShopCharacter.Instance.StartCoroutine(ShopCharacter.Instance.SetItemsCost());
 		if (GameData.LoadNoAds() == true)
 		{
 		}
-		if (GameController.instace.coinsx2 == true)
+		if (GameController.Instance.coinsx2 == true)
 		{
 			coinsx2BttShop.isEnabled = false;
 			coinsx2Shop.color = Color.gray;
@@ -422,7 +422,7 @@ public class GUIControllerGP : MonoBehaviour
 			}
 			else
 			{
-				if (GameController.instace.coinsx2 == false)
+				if (GameController.Instance.coinsx2 == false)
 				{
 					coinsx2Shop.text = product.price;
 				}
@@ -466,7 +466,7 @@ public class GUIControllerGP : MonoBehaviour
 	{
 		// At the last upgrade level the button is disabled and the price is hidden. If neither
 		// price flag is set, the currency icons keep their previous state.
-		if (GameData.LoadNitroLevel(ShopCharacter.instance.GetIndexSelect()) == ShopCharacter.instance.nitroLevels.Length)
+		if (GameData.LoadNitroLevel(ShopCharacter.Instance.GetIndexSelect()) == ShopCharacter.Instance.nitroLevels.Length)
 		{
 			nitroPrice.transform.parent.GetComponent<UIButton>().isEnabled = false;
 			nitroPrice.text = string.Empty;
@@ -492,7 +492,7 @@ public class GUIControllerGP : MonoBehaviour
 	
 	public void SetMagnetCost(int amount, bool isCoinPrice, bool isBillPrice)
 	{
-		if (GameData.LoadMagnetLevel(ShopCharacter.instance.GetIndexSelect()) == ShopCharacter.instance.magnetLevels.Length)
+		if (GameData.LoadMagnetLevel(ShopCharacter.Instance.GetIndexSelect()) == ShopCharacter.Instance.magnetLevels.Length)
 		{
 			magnetPrice.transform.parent.GetComponent<UIButton>().isEnabled = false;
 			magnetPrice.text = string.Empty;
@@ -518,7 +518,7 @@ public class GUIControllerGP : MonoBehaviour
 	
 	public void SetMultScoreCost(int amount, bool isCoinPrice, bool isBillPrice)
 	{
-		if (GameData.LoadMultScoreLevel(ShopCharacter.instance.GetIndexSelect()) == ShopCharacter.instance.multScoreLevels.Length)
+		if (GameData.LoadMultScoreLevel(ShopCharacter.Instance.GetIndexSelect()) == ShopCharacter.Instance.multScoreLevels.Length)
 		{
 			multScorePrice.transform.parent.GetComponent<UIButton>().isEnabled = false;
 			multScorePrice.text = string.Empty;
@@ -605,19 +605,19 @@ public class GUIControllerGP : MonoBehaviour
 		//
 		if (powerUp == "Nitro")
 		{
-			nLevel = GameData.LoadNitroLevel(ShopCharacter.instance.GetIndexSelect());
+			nLevel = GameData.LoadNitroLevel(ShopCharacter.Instance.GetIndexSelect());
 			ini = nitroIni;
 			shop = nitroShop;
 		}
 		else if (powerUp == "Magnet")
 		{
-			nLevel = GameData.LoadMagnetLevel(ShopCharacter.instance.GetIndexSelect());
+			nLevel = GameData.LoadMagnetLevel(ShopCharacter.Instance.GetIndexSelect());
 			ini = magnetIni;
 			shop = magnetShop;
 		}
 		else if (powerUp == "MultScore")
 		{
-			nLevel = GameData.LoadMultScoreLevel(ShopCharacter.instance.GetIndexSelect());
+			nLevel = GameData.LoadMultScoreLevel(ShopCharacter.Instance.GetIndexSelect());
 			ini = multScoreIni;
 			shop = multScoreShop;
 		}
@@ -657,9 +657,9 @@ public class GUIControllerGP : MonoBehaviour
 	{
 		StartPlaying();
 		//start animation
-		ShopCharacter.instance.StartAnimation();
+		ShopCharacter.Instance.StartAnimation();
 		//
-		ShopCharacter.CharacterData[] players = ShopCharacter.instance.players;
+		ShopCharacter.CharacterData[] players = ShopCharacter.Instance.players;
 		//animation del pj elegido
 		
 		float totalDist = 0;
@@ -677,18 +677,18 @@ public class GUIControllerGP : MonoBehaviour
 				GameObject car = players[i].player;
 				// Cars before the selected one move forward and cars after it move back, which
 				// opens a gap around the chosen car.
-				if (i<ShopCharacter.instance.GetSelectedPlayer())
+				if (i<ShopCharacter.Instance.GetSelectedPlayer())
 				{
 					car.transform.position+=new Vector3(0,0,dist);
 				}
-				else if (i>ShopCharacter.instance.GetSelectedPlayer())
+				else if (i>ShopCharacter.Instance.GetSelectedPlayer())
 				{
 					car.transform.position-=new Vector3(0,0,dist);
 				}
 			}
-			CameraFollow.instace.transform.position += CameraFollow.instace.transform.forward * Time.deltaTime * camSpIni;
-			CameraFollow.instace.transform.eulerAngles = new Vector3(CameraFollow.instace.transform.eulerAngles.x,
-				CameraFollow.instace.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.instace.transform.eulerAngles.z);
+			CameraFollow.Instance.transform.position += CameraFollow.Instance.transform.forward * Time.deltaTime * camSpIni;
+			CameraFollow.Instance.transform.eulerAngles = new Vector3(CameraFollow.Instance.transform.eulerAngles.x,
+				CameraFollow.Instance.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.Instance.transform.eulerAngles.z);
 			//
 			if (totalDist>5)
 			{
@@ -699,44 +699,44 @@ public class GUIControllerGP : MonoBehaviour
 		for (int i=0; i<players.Length; i++)
 		{
 			GameObject car = players[i].player;
-			if (i!=ShopCharacter.instance.GetSelectedPlayer())
+			if (i!=ShopCharacter.Instance.GetSelectedPlayer())
 			{
 				car.SetActive(false);
 			}
 		}
 		//secuencia del pj en animacion carrera
-		ShopCharacter.instance.StartEnemyAnimation();
+		ShopCharacter.Instance.StartEnemyAnimation();
 		//
-		GameObject pl = ShopCharacter.instance.players[ShopCharacter.instance.GetSelectedPlayer()].player;
-		GameObject en = ShopCharacter.instance.enemyFollow;
+		GameObject pl = ShopCharacter.Instance.players[ShopCharacter.Instance.GetSelectedPlayer()].player;
+		GameObject en = ShopCharacter.Instance.enemyFollow;
 		// As above, this per-frame step is fixed from one frame's deltaTime.
-		dist = Time.deltaTime * GameAttribute.gameAttribute.starterSpeed;
+		dist = Time.deltaTime * GameAttribute.Instance.starterSpeed;
 		float diffPos = 8.0F;
 		//
 		while (Mathf.Abs(pl.transform.position.z - en.transform.position.z) > diffPos)
 		{
 			yield return 0;
 			en.transform.position+=new Vector3(0,0,dist);
-			CameraFollow.instace.transform.position += CameraFollow.instace.transform.forward * Time.deltaTime * camSpIni;
-			CameraFollow.instace.transform.eulerAngles = new Vector3(CameraFollow.instace.transform.eulerAngles.x,
-				CameraFollow.instace.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.instace.transform.eulerAngles.z);
+			CameraFollow.Instance.transform.position += CameraFollow.Instance.transform.forward * Time.deltaTime * camSpIni;
+			CameraFollow.Instance.transform.eulerAngles = new Vector3(CameraFollow.Instance.transform.eulerAngles.x,
+				CameraFollow.Instance.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.Instance.transform.eulerAngles.z);
 			camSpIni -= Time.deltaTime * 2;
 		}
 		
 		totalDist = 0;
 		float t = 0.0F;
-		ShopCharacter.instance.AnimatorRace(ShopCharacter.instance.GetSelectedPlayer(), 1);
+		ShopCharacter.Instance.AnimatorRace(ShopCharacter.Instance.GetSelectedPlayer(), 1);
 		// Camera target offset: each slot after the selected car adds diffPosZ, e.g. 4 cars, car 1
 		// selected, diffPosZ 3 gives z += 6.
-		Vector3 selecMov = new Vector3(0F,0F, (ShopCharacter.instance.players.Length-1 - ShopCharacter.instance.GetSelectedPlayer())*ShopCharacter.instance.diffPosZ);
+		Vector3 selecMov = new Vector3(0F,0F, (ShopCharacter.Instance.players.Length-1 - ShopCharacter.Instance.GetSelectedPlayer())*ShopCharacter.Instance.diffPosZ);
 		Vector3 midAnim = posCamAnimMid + selecMov;
 		speedCamAnimMid = 0.1F;
 		//
-		SoundManager.instance.PlayingSound("InicioDerrape");
-		SoundManager.instance.PlayingSound("InicioDerrapeBang");
+		SoundManager.Instance.Play("InicioDerrape");
+		SoundManager.Instance.Play("InicioDerrapeBang");
 		pl.GetComponent<ParticlesSystem>().EnableDerrapeInicial();
 		//
-		while ((CameraFollow.instace.transform.position - midAnim).magnitude > 0.5)
+		while ((CameraFollow.Instance.transform.position - midAnim).magnitude > 0.5)
 		{
 			yield return 0;
 			totalDist += dist;
@@ -746,16 +746,16 @@ public class GUIControllerGP : MonoBehaviour
 				// player's car speeds up gradually toward the enemy's speed.
 				float td = (diffPos - Mathf.Abs(pl.transform.position.z - en.transform.position.z))/diffPos;
 				pl.transform.position+=new Vector3(0,0,Mathf.Lerp(0,dist,td));
-				CameraFollow.instace.transform.position += CameraFollow.instace.transform.forward * Time.deltaTime * camSpIni;
-				CameraFollow.instace.transform.eulerAngles = new Vector3(CameraFollow.instace.transform.eulerAngles.x,
-					CameraFollow.instace.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.instace.transform.eulerAngles.z);
+				CameraFollow.Instance.transform.position += CameraFollow.Instance.transform.forward * Time.deltaTime * camSpIni;
+				CameraFollow.Instance.transform.eulerAngles = new Vector3(CameraFollow.Instance.transform.eulerAngles.x,
+					CameraFollow.Instance.transform.eulerAngles.y + (Time.deltaTime * camSpIni), CameraFollow.Instance.transform.eulerAngles.z);
 				camSpIni -= Time.deltaTime * 1;
 			}
 			else
 			{
 				pl.transform.position+=new Vector3(0,0,dist);
-				CameraFollow.instace.transform.position =  Vector3.Lerp(CameraFollow.instace.transform.position,midAnim,t);
-				CameraFollow.instace.transform.rotation = Quaternion.Lerp(CameraFollow.instace.transform.rotation,Quaternion.Euler(rotCamAnimMid),t*2);
+				CameraFollow.Instance.transform.position =  Vector3.Lerp(CameraFollow.Instance.transform.position,midAnim,t);
+				CameraFollow.Instance.transform.rotation = Quaternion.Lerp(CameraFollow.Instance.transform.rotation,Quaternion.Euler(rotCamAnimMid),t*2);
 				t += Time.deltaTime * speedCamAnimMid;
 				// The camera's blend speed decays to a floor of about 0.001, and t keeps growing,
 				// so the camera always reaches midAnim.
@@ -769,16 +769,16 @@ public class GUIControllerGP : MonoBehaviour
 		
 		//
 		EnablePauseBtt();
-		ShopCharacter.instance.EndEnemyAnimation();
-		ShopCharacter.instance.EndAnimation();
-		GameController.instace.StartPlaying();
+		ShopCharacter.Instance.EndEnemyAnimation();
+		ShopCharacter.Instance.EndAnimation();
+		GameController.Instance.StartPlaying();
 	}
 	
 	public IEnumerator Replay()
 	{
 		HideGuiGP();
 		//
-		GameController.instace.EndPlaying();
+		GameController.Instance.EndPlaying();
 		// Waits one frame so EndPlaying takes effect before Play starts a new run.
 		yield return 0;
 		StartCoroutine(Play());
@@ -815,7 +815,7 @@ public class GUIControllerGP : MonoBehaviour
 		//
 		UpdateSoundBtt();
 		//
-		GameAttribute.gameAttribute.Pause();
+		GameAttribute.Instance.Pause();
 		if (isiOSorAndroid == true)
 		{
 			AndroidGoogleAnalytics.instance.SendView("Pause Menu");
@@ -864,7 +864,7 @@ public class GUIControllerGP : MonoBehaviour
 			// after Resume was called.
 			if ((Time.time - resumeTime) >= (countDown + 0.7f))
 			{
-				GameAttribute.gameAttribute.Resume();
+				GameAttribute.Instance.Resume();
 				ResetResume();
 			}
 		}
@@ -970,10 +970,10 @@ public class GUIControllerGP : MonoBehaviour
 	public void SaveMeOn(float time)
 	{
 		//
-		saveMeTotalBills.text = string.Empty + (GameData.LoadBill() + GameAttribute.gameAttribute.bill);
-		if (GameController.instace.saveMeUsed == true)
+		saveMeTotalBills.text = string.Empty + (GameData.LoadBucksAmount() + GameAttribute.Instance.GameplayBucksAmount);
+		if (GameController.Instance.saveMeUsed == true)
 		{
-			saveMeCostBills.text = string.Empty + GameController.instace.GetSaveMeCost();
+			saveMeCostBills.text = string.Empty + GameController.Instance.GetSaveMeCost();
 		}
 		else
 		{
@@ -982,9 +982,9 @@ public class GUIControllerGP : MonoBehaviour
 		//
 		panelPlay.SetActive(false);
 		panelSaveMe.SetActive(true);
-		GameController.instace.TutorialHide();
+		GameController.Instance.TutorialHide();
 		//
-		SoundManager.instance.PlaySaveMe();
+		SoundManager.Instance.Play("SaveMe");
 	}
 	
 	public void SaveMeUpdate(float time)
@@ -992,19 +992,19 @@ public class GUIControllerGP : MonoBehaviour
 		// Rounding up shows 3 for 2.1 s left, so the number reaches 0 only when the time runs out.
 		int roundTime = (int)Mathf.Ceil(time);		//redondea hacia arriba
 		saveMeCountDownText.text = string.Empty + roundTime;
-		saveMeCountDown.fillAmount = (time/GameController.instace.saveMeTime);
+		saveMeCountDown.fillAmount = (time/GameController.Instance.saveMeTime);
 	}
 	
 	public void SaveMeOff()
 	{
 		panelPlay.SetActive(true);
 		panelSaveMe.SetActive(false);
-		SoundManager.instance.StopSaveMe();
+		SoundManager.Instance.Stop("SaveMe");
 	}
 	
 	private void ShowGUICar()
 	{
-		ShopCharacter.instance.ShowCarOnScore();
+		ShopCharacter.Instance.ShowCarOnScore();
 	}
 	
 	public IEnumerator End()
@@ -1017,7 +1017,7 @@ public class GUIControllerGP : MonoBehaviour
 		panelScore.SetActive(true);
 		panelCoinsAndBills.SetActive(false);
 		//
-		int score = (int)(GameAttribute.gameAttribute).distance;
+		int score = (int)(GameAttribute.Instance).distance;
 		// A score equal to the stored high score is taken as a new record, so matching an earlier
 		// high score also gets the highlight colour.
 		if (score == GameData.LoadHighScore())
@@ -1038,7 +1038,7 @@ public class GUIControllerGP : MonoBehaviour
 			AndroidGoogleAnalytics.instance.SendView("Score Menu");
 		}
 		//
-		while (GameController.instace.IsPlaying())
+		while (GameController.Instance.IsPlaying())
 		{
 			// The labels are filled only once, but the coroutine keeps yielding until IsPlaying
 			// turns false.
@@ -1052,20 +1052,20 @@ public class GUIControllerGP : MonoBehaviour
 					int nscore = 0;
 					// The stored totals already include this run's earnings, so the run's amounts
 					// are subtracted to count up from the totals before the run.
-					int prevTotalCoins = GameData.LoadCoin() - (int) GameAttribute.gameAttribute.coin;
-					int prevTotalBills = GameData.LoadBill() - (int) GameAttribute.gameAttribute.bill;
+					int prevTotalCoins = GameData.LoadCoinsAmount() - (int) GameAttribute.Instance.coin;
+					int prevTotalBills = GameData.LoadBucksAmount() - (int) GameAttribute.Instance.GameplayBucksAmount;
 					// The step is 1% of the final value, rounded up, so the count takes about 100
 					// frames at most. For example, a distance of 2350 counts up in steps of 24.
 					// The step is at least 1 whenever the target is above 0.
-					int incScore = (int)Mathf.Ceil(GameAttribute.gameAttribute.distance/100f);
-					int incCoin = (int)Mathf.Ceil(GameAttribute.gameAttribute.coin/100f);
-					int incBill = (int)Mathf.Ceil(GameAttribute.gameAttribute.bill/100f);
+					int incScore = (int)Mathf.Ceil(GameAttribute.Instance.distance/100f);
+					int incCoin = (int)Mathf.Ceil(GameAttribute.Instance.coin/100f);
+					int incBill = (int)Mathf.Ceil(GameAttribute.Instance.GameplayBucksAmount/100f);
 					//
-					SoundManager.instance.PlayScore();
+					SoundManager.Instance.Play("Score");
 					//
-					while ((ncoin < GameAttribute.gameAttribute.coin ||
-						    nbill < GameAttribute.gameAttribute.bill ||
-						    nscore < GameAttribute.gameAttribute.distance) && GameController.instace.IsPlaying())
+					while ((ncoin < GameAttribute.Instance.coin ||
+						    nbill < GameAttribute.Instance.GameplayBucksAmount ||
+						    nscore < GameAttribute.Instance.distance) && GameController.Instance.IsPlaying())
 					{
 						finalScore.text = string.Empty + nscore;
 						finalCoins.text = string.Empty + ncoin;
@@ -1073,43 +1073,43 @@ public class GUIControllerGP : MonoBehaviour
 						SetTotalCoins(prevTotalCoins + ncoin);
 						SetTotalBills(prevTotalBills + nbill);
 						//
-						if (nscore < GameAttribute.gameAttribute.distance)
+						if (nscore < GameAttribute.Instance.distance)
 						{
 							nscore += incScore;
 						}
 						else
 						{
-							nscore = (int) GameAttribute.gameAttribute.distance;
+							nscore = (int) GameAttribute.Instance.distance;
 						}
 						//
-						if (ncoin < GameAttribute.gameAttribute.coin)
+						if (ncoin < GameAttribute.Instance.coin)
 						{
 							ncoin += incCoin;
 						}
 						else
 						{
-							ncoin = (int) GameAttribute.gameAttribute.coin;
+							ncoin = (int) GameAttribute.Instance.coin;
 						}
 						//
-						if (nbill < GameAttribute.gameAttribute.bill)
+						if (nbill < GameAttribute.Instance.GameplayBucksAmount)
 						{
 							nbill += incBill;
 						}
 						else
 						{
-							nbill = (int) GameAttribute.gameAttribute.bill;
+							nbill = (int) GameAttribute.Instance.GameplayBucksAmount;
 						}
 						//
 						yield return 0;
 					}
 					//
-					SoundManager.instance.StopScore();
+					SoundManager.Instance.Stop("Score");
 				}
-				finalScore.text = string.Empty + (int) GameAttribute.gameAttribute.distance;
-				finalCoins.text = string.Empty + (int) GameAttribute.gameAttribute.coin;
-				finalBills.text = string.Empty + (int) GameAttribute.gameAttribute.bill;
-				SetTotalCoins(GameData.LoadCoin());
-				SetTotalBills(GameData.LoadBill());
+				finalScore.text = string.Empty + (int) GameAttribute.Instance.distance;
+				finalCoins.text = string.Empty + (int) GameAttribute.Instance.coin;
+				finalBills.text = string.Empty + (int) GameAttribute.Instance.GameplayBucksAmount;
+				SetTotalCoins(GameData.LoadCoinsAmount());
+				SetTotalBills(GameData.LoadBucksAmount());
 				labelsUpdated = true;
 			}
 			yield return 0;
@@ -1141,7 +1141,7 @@ public class GUIControllerGP : MonoBehaviour
 	public void OpenCoinsAndBills()
 	{
 		panelCoinsAndBills.SetActive(true);
-		if (GameController.instace.coinsx2 == true)
+		if (GameController.Instance.coinsx2 == true)
 		{
 			coinsx2BttBuyCoins.isEnabled = false;
 			coinsx2BuyCoins.color = Color.gray;
@@ -1151,7 +1151,7 @@ public class GUIControllerGP : MonoBehaviour
 		{
 			if ((AndroidInAppPurchaseManager.instance.IsConnectd) && (AndroidInAppPurchaseManager.instance.IsInventoryLoaded))
 			{
-				if (GameController.instace.coinsx2 == false)
+				if (GameController.Instance.coinsx2 == false)
 				{
 					GoogleProductTemplate product1 = AndroidInAppPurchaseManager.instance.inventory.GetProductDetails("com.alletro.robberraceescape.doublecoins");
 					if (product1 != null)
@@ -1273,11 +1273,11 @@ public class GUIControllerGP : MonoBehaviour
 	
 	private void UpdateNitro()
 	{
-		if (GameController.instace.GetPlayerController() != null && GameController.instace.GetPlayerController().IsSprintActive() == true)
+		if (GameController.Instance.GetPlayerController() != null && GameController.Instance.GetPlayerController().IsSprintActive() == true)
 		{
 			if (nitroEnable == false)
 			{
-				nitroTime = GameController.instace.GetPlayerController().timeSprint;
+				nitroTime = GameController.Instance.GetPlayerController().timeSprint;
 				nitroEnable = true;
 				//
 				if (magnetEnable == true && multScoreEnable == true)
@@ -1313,7 +1313,7 @@ public class GUIControllerGP : MonoBehaviour
 				// The fill is the remaining sprint time over the time captured at activation, so
 				// it goes from 1 down to 0. If the sprint is refreshed above the captured time,
 				// the value goes above 1.
-				nitroBar.value = GameController.instace.GetPlayerController().timeSprint / nitroTime;
+				nitroBar.value = GameController.Instance.GetPlayerController().timeSprint / nitroTime;
 			}
 			// The panel is told to update right away so the NGUI widgets show this frame's
 			// changes.
@@ -1367,11 +1367,11 @@ public class GUIControllerGP : MonoBehaviour
 	
 	private void UpdateMagnet()
 	{
-		if (GameController.instace.GetPlayerController() != null && GameController.instace.GetPlayerController().timeMagnet > 0.0F)
+		if (GameController.Instance.GetPlayerController() != null && GameController.Instance.GetPlayerController().timeMagnet > 0.0F)
 		{
 			if (magnetEnable == false)
 			{
-				magnetTime = GameController.instace.GetPlayerController().timeMagnet;
+				magnetTime = GameController.Instance.GetPlayerController().timeMagnet;
 				magnetEnable = true;
 				//
 				if (nitroEnable == true && multScoreEnable == true)
@@ -1404,7 +1404,7 @@ public class GUIControllerGP : MonoBehaviour
 			}
 			else
 			{
-				magnetBar.value = GameController.instace.GetPlayerController().timeMagnet / magnetTime;
+				magnetBar.value = GameController.Instance.GetPlayerController().timeMagnet / magnetTime;
 			}
 			panelPlay.BroadcastMessage("Update", SendMessageOptions.DontRequireReceiver);
 		}
@@ -1453,11 +1453,11 @@ public class GUIControllerGP : MonoBehaviour
 	
 	private void UpdateMultScore()
 	{
-		if (GameController.instace.GetPlayerController() != null && GameController.instace.GetPlayerController().isMultiply == true)
+		if (GameController.Instance.GetPlayerController() != null && GameController.Instance.GetPlayerController().isMultiply == true)
 		{
 			if (multScoreEnable == false)
 			{
-				multScoreTime = GameController.instace.GetPlayerController().timeMultiply;
+				multScoreTime = GameController.Instance.GetPlayerController().timeMultiply;
 				multScoreEnable = true;
 				//
 				if (nitroEnable == true && magnetEnable == true)
@@ -1490,7 +1490,7 @@ public class GUIControllerGP : MonoBehaviour
 			}
 			else
 			{
-				multScoreBar.value = GameController.instace.GetPlayerController().timeMultiply / multScoreTime;
+				multScoreBar.value = GameController.Instance.GetPlayerController().timeMultiply / multScoreTime;
 			}
 			panelPlay.BroadcastMessage("Update", SendMessageOptions.DontRequireReceiver);
 		}
@@ -1627,7 +1627,7 @@ public class GUIControllerGP : MonoBehaviour
 		{
 			AbortCountDown();
 		}
-		SoundManager.instance.PlayCountDown();
+		SoundManager.Instance.Play("CountDown");
 		countDownAnim.SetActive(true);
 		// The coroutine is started by name so AbortCountDown can stop it with
 		// StopCoroutine(string). Starting it by reference would leave the timer running after an
@@ -1643,7 +1643,7 @@ public class GUIControllerGP : MonoBehaviour
 	
 	public void AbortCountDown()
 	{
-		SoundManager.instance.StopCountDown();
+		SoundManager.Instance.Stop("CountDown");
 		StopCoroutine("DisableCountDown");
 		countDownAnim.SetActive(false);
 	}
@@ -1655,7 +1655,7 @@ public class GUIControllerGP : MonoBehaviour
 	
 	public void EnableGo()
 	{
-		SoundManager.instance.PlayingSound("Go");
+		SoundManager.Instance.Play("Go");
 		goAnim.SetActive(true);
 		StartCoroutine(DisableGo());
 	}

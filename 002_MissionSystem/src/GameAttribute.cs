@@ -8,6 +8,11 @@ public class GameAttribute : Singleton<GameAttribute>
     [SerializeField] private float raceSpeed = 10f;
 
     /// <summary>
+    /// The speed of the cars in the intro before the race.
+    /// </summary>
+    public float starterSpeed = 20f;
+
+    /// <summary>
     /// Raised with where a score came from and how much it was.
     /// </summary>
     public static System.Action<string, float> OnPlayerScores = (scoreSource, score) => { };
@@ -25,9 +30,36 @@ public class GameAttribute : Singleton<GameAttribute>
     public float coin;
     public int GameplayBucksAmount;
 
-    private float speedMultiplier = 1f;
+    /// <summary>
+    /// How far the player has run, the race's score.
+    /// </summary>
+    public float distance;
 
-    public float CurrentRaceSpeed { get { return raceSpeed * speedMultiplier; } }
+    private float speedMultiplier = 1f;
+    private bool paused;
+
+    /// <summary>
+    /// The race stands still while paused.
+    /// </summary>
+    public float CurrentRaceSpeed { get { return paused ? 0 : raceSpeed * speedMultiplier; } }
+
+    public void Pause()
+    {
+        paused = true;
+    }
+
+    public void Resume()
+    {
+        paused = false;
+    }
+
+    private void Update()
+    {
+        if (isPlaying)
+        {
+            distance += CurrentRaceSpeed * Time.deltaTime;
+        }
+    }
 
     public void SetSpeedMultiplier(float multiplier)
     {

@@ -28,6 +28,20 @@ public class GameController : Singleton<GameController>
 
     public int magicBoxCount;
 
+    /// <summary>
+    /// Whether coins count double, as bought.
+    /// </summary>
+    public bool coinsx2;
+
+    /// <summary>
+    /// Whether the player has been saved in this race, and the seconds the save-me offer lasts.
+    /// </summary>
+    public bool saveMeUsed;
+    public float saveMeTime = 5f;
+
+    [SerializeField] private int saveMeCost = 5;
+    [SerializeField] private GameObject tutorial;
+
     [SerializeField] private List<ControllerEnemyRandom> enemyRandomControllers = new List<ControllerEnemyRandom>();
     [SerializeField] private ControllerEnemyRandom enemyRandomControllerXL;
 
@@ -54,6 +68,27 @@ public class GameController : Singleton<GameController>
     public void PassColliderStep(int step)
     {
         TutorialStepPassed = step;
+    }
+
+    protected override void onAwake()
+    {
+        coinsx2 = GameData.LoadCoinsx2();
+    }
+
+    /// <summary>
+    /// The bucks the next save-me costs, more for each one used.
+    /// </summary>
+    public int GetSaveMeCost()
+    {
+        return saveMeCost * GameAttribute.Instance.saveMeCount;
+    }
+
+    public void TutorialHide()
+    {
+        if (tutorial != null)
+        {
+            tutorial.SetActive(false);
+        }
     }
 
     public Controller GetPlayerController()
@@ -84,7 +119,7 @@ public class GameController : Singleton<GameController>
 
     private void Update()
     {
-        if (IsPlaying())
+        if (IsPlaying() && GameAttribute.Instance.CurrentRaceSpeed > 0)
         {
             raceTime += Time.deltaTime;
         }

@@ -44,6 +44,55 @@ public static class GameData
         get { return PlayerPrefs.GetInt("RacesCount", 0); }
     }
 
+    /// <summary>
+    /// The bought options and settings: double coins, no ads, multiplayer, sound.
+    /// </summary>
+    public static bool LoadCoinsx2()
+    {
+        return PlayerPrefs.GetInt("Coinsx2", 0) == 1;
+    }
+
+    public static bool LoadNoAds()
+    {
+        return PlayerPrefs.GetInt("NoAds", 0) == 1;
+    }
+
+    public static bool LoadMultiplayerMode()
+    {
+        return PlayerPrefs.GetInt("MultiplayerMode", 0) == 1;
+    }
+
+    public static bool LoadSound()
+    {
+        return PlayerPrefs.GetInt("Sound", 1) == 1;
+    }
+
+    /// <summary>
+    /// How many news the main menu's badge announces.
+    /// </summary>
+    public static int LoadBadgeNumber()
+    {
+        return PlayerPrefs.GetInt("BadgeNumber", 0);
+    }
+
+    /// <summary>
+    /// The upgrade levels of a vehicle.
+    /// </summary>
+    public static int LoadNitroLevel(int carIndex)
+    {
+        return PlayerPrefs.GetInt("NitroLevel" + carIndex, 0);
+    }
+
+    public static int LoadMagnetLevel(int carIndex)
+    {
+        return PlayerPrefs.GetInt("MagnetLevel" + carIndex, 0);
+    }
+
+    public static int LoadMultScoreLevel(int carIndex)
+    {
+        return PlayerPrefs.GetInt("MultScoreLevel" + carIndex, 0);
+    }
+
     public static int LoadHighScore()
     {
         return PlayerPrefs.GetInt("HighScore", 0);

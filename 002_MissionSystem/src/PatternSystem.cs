@@ -30,6 +30,25 @@ public class PatternSystem : Singleton<PatternSystem>
         CurrentThemeIndex = themeIndex;
         OnCurrentThemeIndexChanged();
     }
+    [SerializeField] private int patternsToLoad = 10;
+
+    /// <summary>
+    /// The road's patterns load one a frame from the start; the percent loaded and whether all are.
+    /// </summary>
+    public float loadingPercent;
+    public bool loadingComplete;
+
+    private System.Collections.IEnumerator Start()
+    {
+        for (int pattern = 0; pattern < patternsToLoad; pattern++)
+        {
+            loadingPercent = 100f * pattern / patternsToLoad;
+            yield return null;
+        }
+        loadingPercent = 100f;
+        loadingComplete = true;
+    }
+
     public bool AirPatternInstantiationAllowed { get; set; }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Purchases;
 using UnityEngine;
 
@@ -78,6 +79,20 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public ItemData[] nitroLevels;
     public ItemData[] shieldLevels;
     public ItemData[] multScoreLevels;
+    public ItemData[] magnetLevels = new ItemData[0];
+
+    /// <summary>
+    /// The coins the free-coins offer gives, and the coins and bucks of each store pack.
+    /// </summary>
+    public int freeCoins;
+    public int[] buyCoinsAmount = new int[0];
+    public int[] buyBillsAmount = new int[0];
+
+    /// <summary>
+    /// The police car that chases the player, and how far apart the cars stand in the garage.
+    /// </summary>
+    public GameObject enemyFollow;
+    public float diffPosZ = 4f;
 
     /// <summary>
     /// The character or vehicle the "PurchaseWithPieces" pop-up is about.
@@ -115,6 +130,98 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public VehicleData GetSelectedVehicleData()
     {
         return PurchasesManager.Instance.Vehicles[selectedVehicle];
+    }
+
+    /// <summary>
+    /// The index of the selected vehicle, whose upgrades the shop shows.
+    /// </summary>
+    public int GetIndexSelect()
+    {
+        return selectedVehicle;
+    }
+
+    /// <summary>
+    /// Shows the price of each upgrade's next level for the selected vehicle, and its level bars.
+    /// </summary>
+    public IEnumerator SetItemsCost()
+    {
+        int vehicle = GetIndexSelect();
+        GUIControllerGP gui = GUIControllerGP.instance;
+        showNextLevelCost(nitroLevels, GameData.LoadNitroLevel(vehicle), gui.SetNitroCost);
+        showNextLevelCost(magnetLevels, GameData.LoadMagnetLevel(vehicle), gui.SetMagnetCost);
+        showNextLevelCost(multScoreLevels, GameData.LoadMultScoreLevel(vehicle), gui.SetMultScoreCost);
+        gui.UpdateUpgradeBars();
+        yield break;
+    }
+
+    private static void showNextLevelCost(ItemData[] levels, int level, Action<int, bool, bool> show)
+    {
+        ItemData next = levels[Math.Min(level, levels.Length - 1)];
+        show(next.price, next.priceType == CurrencyType.Coin, next.priceType == CurrencyType.Buck);
+    }
+
+    /// <summary>
+    /// The garage again: every player's car stands in line, at rest.
+    /// </summary>
+    public void Init()
+    {
+        foreach (CharacterData character in players)
+        {
+            character.player.SetActive(true);
+            animate(character.player, "Race", 0);
+        }
+    }
+
+    /// <summary>
+    /// The intro: the cars start their engines, the police car arrives, the selected car races off.
+    /// </summary>
+    public void StartAnimation()
+    {
+        foreach (CharacterData character in players)
+        {
+            animate(character.player, "Start", 1);
+        }
+    }
+
+    public void StartEnemyAnimation()
+    {
+        enemyFollow.SetActive(true);
+        animate(enemyFollow, "Start", 1);
+    }
+
+    public void AnimatorRace(int playerIndex, int value)
+    {
+        animate(players[playerIndex].player, "Race", value);
+    }
+
+    public void EndEnemyAnimation()
+    {
+        animate(enemyFollow, "Start", 0);
+    }
+
+    public void EndAnimation()
+    {
+        foreach (CharacterData character in players)
+        {
+            animate(character.player, "Start", 0);
+        }
+    }
+
+    /// <summary>
+    /// The score screen shows the selected car.
+    /// </summary>
+    public void ShowCarOnScore()
+    {
+        GetPlayer().SetActive(true);
+    }
+
+    private static void animate(GameObject car, string parameter, int value)
+    {
+        Animator animator = car.GetComponentInChildren<Animator>();
+        if (animator != null)
+        {
+            animator.SetFloat(parameter, value);
+        }
     }
 
     public GameObject GetPlayer()

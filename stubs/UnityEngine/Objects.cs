@@ -120,6 +120,21 @@ namespace UnityEngine
             if (coroutine != null) coroutine.Stop();
         }
 
+        /// <summary>Starts the named method of this script as a coroutine.</summary>
+        public Coroutine StartCoroutine(string methodName)
+        {
+            Coroutine coroutine = StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null));
+            coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        /// <summary>Stops every coroutine started by this method's name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in coroutines.ToArray())
+                if (c.methodName == methodName) c.Stop();
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
@@ -195,6 +210,12 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             foreach (Component c in components.ToArray()) Messages.Send(c, methodName, value);
+        }
+
+        /// <summary>Calls the named method on every component of this object and of its descendants.</summary>
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            foreach (Component c in GetComponentsInChildren<Component>(true)) Messages.Send(c, methodName);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
