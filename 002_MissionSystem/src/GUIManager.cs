@@ -85,10 +85,15 @@ public class GUIManager : Singleton<GUIManager>
     /// </summary>
     public void OpenSectionWithId(string sectionId)
     {
-        activeSection = Array.Find(configuration.SectionsInfo, section => section.Id == sectionId);
-        bottomBar.ShowButtons(activeSection.Buttons);
-        OnSectionChanged(sectionId);
+        enterSection(Array.Find(configuration.SectionsInfo, section => section.Id == sectionId));
         OpenPanelWithId(activeSection.PanelIds[0]);
+    }
+
+    private void enterSection(SectionInfo section)
+    {
+        activeSection = section;
+        bottomBar.ShowButtons(section.Buttons);
+        OnSectionChanged(section.Id);
     }
 
     /// <summary>
@@ -96,15 +101,10 @@ public class GUIManager : Singleton<GUIManager>
     /// </summary>
     public void OpenPanelWithId(string panelId)
     {
-        if (activeSection == null || Array.IndexOf(activeSection.PanelIds, panelId) < 0)
+        SectionInfo panelSection = Array.Find(configuration.SectionsInfo, section => Array.IndexOf(section.PanelIds, panelId) >= 0);
+        if (panelSection != null && panelSection != activeSection)
         {
-            SectionInfo section = Array.Find(configuration.SectionsInfo, s => Array.IndexOf(s.PanelIds, panelId) >= 0);
-            if (section != null && section != activeSection)
-            {
-                activeSection = section;
-                bottomBar.ShowButtons(section.Buttons);
-                OnSectionChanged(section.Id);
-            }
+            enterSection(panelSection);
         }
         while (openPopUps.Count > 0)
         {
