@@ -6,5 +6,5 @@ public class ShopBannerController : PanelController
     /// <summary>
     /// Set while the player drives a vehicle on trial.
     /// </summary>
-    public static bool TrialPeriodEnabled { get; set; }
+    public static bool TrialPeriodEnabled { get; private set; }
 }
