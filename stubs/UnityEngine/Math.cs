@@ -82,8 +82,6 @@ namespace UnityEngine
             return Axis(euler.y, Vector3.up) * Axis(euler.x, new Vector3(1, 0, 0)) * Axis(euler.z, Vector3.forward);
         }
 
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
-
         /// <summary>The Euler angles of this rotation, each in [0, 360).</summary>
         public Vector3 eulerAngles
         {

@@ -55,8 +55,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string name, float value) => globals[name] = value;
 
         public static void SetGlobalVector(string name, Vector4 value) => globals[name] = value;
-
-        public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out object value) ? (float)value : 0f;
     }
 
     /// <summary>The screen's size in pixels, which the host sets.</summary>
