@@ -1,11 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the player's reactor while it fires.
+/// Shows the player's reactor while it fires; it goes off when the player is back on the ground.
 /// </summary>
 public class PlayerReactorController : MonoBehaviour
 {
     [SerializeField] private GameObject reactor;
+
+    private void Awake()
+    {
+        Controller.OnReactorStopped += DisableReactor;
+    }
+
+    private void OnDestroy()
+    {
+        Controller.OnReactorStopped -= DisableReactor;
+    }
 
     public void EnableReactor()
     {
