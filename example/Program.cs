@@ -35,6 +35,7 @@ new GSMissionRewardsLoader().Load(rewardsByLevel =>
 var player = new GameObject("Player");
 player.SetActive(false);
 var controller = player.AddComponent<Controller>();
+var body = Child(player, "Body").AddComponent<Collider>();
 Host.AddWired<PlayerReactorController>(player);
 var reactor = player.AddComponent<ReactorSkill>();
 var curve = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
@@ -65,7 +66,7 @@ freeBox.maxFreeBoxes = 3;
 freeBox.freeBoxWaitPeriod = 30;
 freeBox.freeBoxResetPeriod = 24;
 
-// The GUI's prefabs: the "Buy Box" and "Mail System" panels and the "Box Reward" pop-up.
+// The GUI's prefabs: the "Buy Box", "Mail System" and "Score" panels and the "Box Reward" pop-up.
 var buyBox = Prefab<MainMenuPanelController>("Buy Box");
 var box = Prefab<BoxRewardPopUpController>("Box Reward");
 Host.Set(box, "possibleRewards", new[] { new ShopCharacter.BoxItemInfo { item = ShopCharacter.BoxItem.Coin, amount = 250 } });
@@ -82,8 +83,9 @@ Host.Set(bar, "goals", Enumerable.Range(0, 3).Select(i => new MailSystemProgress
 Host.Set(mail, "progressBar", bar);
 var configuration = ScriptableObject.CreateInstance<GUIConfiguration>();
 Host.Set(configuration, "sectionsInfo", new[] { new SectionInfo { Id = "Gacha", PanelIds = new[] { "Buy Box" }, Buttons = new ButtonInfo[0] },
-    new SectionInfo { Id = "Mail", PanelIds = new[] { "Mail System" }, Buttons = new ButtonInfo[0] } });
-Host.Set(configuration, "panelControllerPrefabs", new PanelController[] { buyBox, mail });
+    new SectionInfo { Id = "Mail", PanelIds = new[] { "Mail System" }, Buttons = new ButtonInfo[0] },
+    new SectionInfo { Id = "Score", PanelIds = new[] { "Score" }, Buttons = new ButtonInfo[0] } });
+Host.Set(configuration, "panelControllerPrefabs", new PanelController[] { buyBox, mail, Prefab<ScorePanelCotnroller>("Score") });
 Host.Set(configuration, "popUpPrefabs", new PopUpController[] { box });
 var gui = new GameObject("GUI");
 gui.SetActive(false);
@@ -98,13 +100,20 @@ Host.Step(30);
 Console.WriteLine($"After {Time.time:F2} s, ObjectRotation has turned the coin to {coin.transform.eulerAngles.z:F0} degrees around Z");
 Console.WriteLine($"CalculateAngle from the coin to the target: {CalculateAngle.GetAngle(coin.transform.position, target.transform.position):F0} degrees");
 follow.TargetDistance = -8;
-follow.Init(player.transform);
 GameController.Instance.StartPlaying();
 reactor.ActivateSkill();
 Host.Run(1.5f);
 Console.WriteLine($"Race: reactor on, the player flies at height {player.transform.position.y:F1}, race speed {GameAttribute.Instance.CurrentRaceSpeed}, the camera at {follow.transform.position}");
 Host.Run(2f);
 Console.WriteLine($"Race: the player has landed at height {player.transform.position.y:F1}, race speed {GameAttribute.Instance.CurrentRaceSpeed}, skill cooldown left {reactor.CooldownRemainingTime:F1} s");
+var coins = new GameObject("Coins").AddComponent<VerticalCoins>();
+coins.Value = 10;
+coins.Enable();
+coins.gameObject.SendMessage("OnTriggerEnter", body);
+new GameObject("Wall").AddComponent<ObstacleType>().gameObject.SendMessage("OnTriggerEnter", body);
+Host.Run(GameController.Instance.saveMeTime + 0.1f);
+Console.WriteLine($"Race over: the car hit a wall and the save-me offer ran out; the \"{manager.ActivePanelId}\" screen shows score {GameAttribute.Instance.score} " +
+    $"and {GameAttribute.Instance.coin} coins; the wallet holds {GameData.LoadCoinsAmount()} coins and {GameData.LoadBucksAmount()} bucks, high score {GameData.LoadHighScore()}");
 Console.WriteLine($"Panel open: {manager.ActivePanelId}; the bottom bar says {bottomBar.FreeSafeText.text}");
 freeBox.FreeBox();
 Console.WriteLine($"Free box taken: pop-up \"Box Reward\" open: {manager.IsPopUpActive("Box Reward")}, coins: {GameData.LoadCoinsAmount()}");

@@ -57,6 +57,7 @@ public class GameplayTests : SceneTest
         Assert.True(Gui.Field<GameObject>(player.GetComponent<PlayerReactorController>(), "reactor").activeSelf);
 
         Host.Run(4f);
+        Assert.False(Gui.Field<GameObject>(player.GetComponent<PlayerReactorController>(), "reactor").activeSelf);
         Assert.Equal(0f, player.transform.position.y, 3);
         Assert.Equal(10f, GameAttribute.Instance.CurrentRaceSpeed);
         Assert.InRange(reactor.CooldownRemainingTime, 7.5f, 8f);
@@ -108,13 +109,13 @@ public class GameplayTests : SceneTest
     [Fact]
     public void AFireballFliesAtRaceSpeedDestroysEnemiesAndListedObstaclesAndIsConsumed()
     {
-        Controller player = BuildRace(p => AddFireball(p));
+        Controller player = BuildRace(p => { AddFireball(p); p.transform.position = new Vector3(0, 0, 30); });
         var skill = (FireballSkill)player.Skill;
 
         skill.ActivateSkill();
         Fireball fireball = UnityEngine.Object.FindObjectOfType<Fireball>();
         Host.Run(0.5f);
-        Assert.Equal(2f + 10f, fireball.transform.position.z, 1);
+        Assert.Equal(32f + 10f, fireball.transform.position.z, 1);
 
         var enemy = new GameObject("Enemy").AddComponent<ControllerEnemyRandom>();
         fireball.gameObject.SendMessage("OnTriggerEnter", ColliderOn(enemy.gameObject));
@@ -232,6 +233,49 @@ public class GameplayTests : SceneTest
             generic.Enable();
             Assert.True(shield.itemActive && !sprint.itemActive);
         }
+    }
+
+    [Fact]
+    public void ASecondRaceStartsFromNothingShowsBoostersAgainAndItsSkillButtonStartsReady()
+    {
+        var boosters = new GameObject("Boosters");
+        boosters.SetActive(false);
+        Host.Set(boosters.AddComponent<BoosterManager>(), "cooldowns", new[] { new BoosterManager.BoosterCooldown { itemType = Item.TypeItem.ItemShield, cooldown = 5 } });
+        boosters.SetActive(true);
+        Controller player = BuildRace(p => AddReactor(p));
+        GUIManager manager = Gui.Build(new[] { Gui.Section("Gameplay", "Gameplay"), Gui.Section("Save Me", "Save Me"), Gui.Section("Score", "Score") },
+            new PanelController[] { Gui.Prefab<GameplayPanelController>("Gameplay"), Gui.Prefab<SaveMePanelController>("Save Me"), Gui.Prefab<ScorePanelCotnroller>("Score") }, new PopUpController[0]);
+        var generic = new GameObject("Generic").AddComponent<GenericBooster>();
+        generic.appearanceProbability = 100;
+        Item shield = Gui.Child(generic.gameObject, "Shield").AddComponent<Item>();
+        generic.itemType = shield.itemType = Item.TypeItem.ItemShield;
+        generic.boosterTypeProbabilities = new[] { new GenericBooster.TypeProbability { item = shield, probability = 100 } };
+        Host.Run(3.2f);
+        var gui = manager.GetComponentInChildren<VehicleSkillGUIController>();
+        gui.OnSkillButtonClicked();
+        Host.Run(5.1f);
+        GameController.Instance.raceTime = 20;
+        generic.Enable();
+        Assert.True(shield.itemActive);
+        GameAttribute.Instance.coin = 4;
+        Collider body = ColliderOn(player.gameObject);
+        var wall = new GameObject("Wall").AddComponent<ObstacleType>();
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        GameController.Instance.SaveMe();
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        Assert.True(manager.IsPanelActive("Save Me"));
+        Host.Run(5.1f);
+        Assert.True(manager.IsPanelActive("Score"));
+
+        GameController.Instance.StartPlaying();
+        manager.OpenSectionWithId("Gameplay");
+        Assert.Equal(new object[] { 0f, 0f, 1, 0, false, 10f }, new object[] { GameAttribute.Instance.distance, GameAttribute.Instance.coin, GameAttribute.Instance.life,
+            GameAttribute.Instance.saveMeCount, GameController.Instance.saveMeUsed, GameAttribute.Instance.CurrentRaceSpeed });
+        GameController.Instance.raceTime = 6;
+        generic.Enable();
+        Assert.True(shield.itemActive);
+        Host.Run(3.2f);
+        Assert.Equal(new object[] { 1f, true }, new object[] { Gui.Field<UISlider>(gui, "timerSlider").value, Gui.Field<UIButton>(gui, "activateSkillButton").isEnabled });
     }
 
     [Fact]

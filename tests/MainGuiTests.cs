@@ -86,10 +86,13 @@ public class MainGuiTests : SceneTest
     }
 
     [Fact]
-    public void PlayRunsTheIntroThenTheHudFollowsTheRaceAndItsPowerUps()
+    public void ARaceFromPlayPicksUpCoinsAndNitroCrashesAndEndsOnTheScoreScreenWithTheRunInTheWallet()
     {
+        PlayerPrefs.SetInt("HighScore", 5);
+        PlayerPrefs.SetInt("Coins", 100);
         var cars = Enumerable.Range(0, 3).Select(i => new GameObject("Car " + i)).ToArray();
-        cars[1].AddComponent<Controller>();
+        Controller player = cars[1].AddComponent<Controller>();
+        Collider body = Child(cars[1], "Body", typeof(Collider)).GetComponent<Collider>();
         Host.AddWired<ParticlesSystem>(cars[1]);
         ShopCharacter.Instance.players = cars.Select(car => new ShopCharacter.CharacterData { player = car }).ToArray();
         ShopCharacter.Instance.enemyFollow = new GameObject("Police");
@@ -99,27 +102,52 @@ public class MainGuiTests : SceneTest
         var cameraObject = new GameObject("Camera");
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<Animation>();
-        Host.AddWired<CameraFollow>(cameraObject);
+        var follow = Host.AddWired<CameraFollow>(cameraObject);
         BuildMainGui();
         Host.Step(12);
+        int highScores = 0;
+        GameController.OnNewHighScoreAchieved += () => highScores++;
 
         gui.StartCoroutine(gui.Play());
         Host.Step(30);
         Assert.True(cars[0].transform.position.z > 0 && cars[2].transform.position.z < 0);
         StepWhile(() => !GameController.Instance.IsPlaying());
-
         Assert.False(cars[0].activeSelf || cars[2].activeSelf);
         Assert.True(gui.pauseBtt.isEnabled);
-        GameAttribute.Instance.coin = 12;
+        Host.Run(3f);
+        Assert.True(follow.IsLookingForward());
+
+        var coins = new GameObject("Coins").AddComponent<VerticalCoins>();
+        coins.Value = 12;
+        var nitro = new GameObject("Nitro").AddComponent<Item>();
+        nitro.itemType = Item.TypeItem.ItemSprint;
+        Host.Set(nitro, "seconds", 2f);
+        var enemy = new GameObject("Enemy").AddComponent<ControllerEnemyRandom>();
+        nitro.Enable();
+        nitro.gameObject.SendMessage("OnTriggerEnter", Child(enemy.gameObject, "Body", typeof(Collider)).GetComponent<Collider>());
+        Assert.True(nitro.itemActive);
+        foreach (Item item in new Item[] { coins, nitro }) item.Enable();
+        foreach (Item item in new Item[] { coins, nitro }) item.gameObject.SendMessage("OnTriggerEnter", body);
         GameAttribute.Instance.GameplayBucksAmount = 3;
-        Controller player = cars[1].GetComponent<Controller>();
-        player.timeSprint = 2;
-        player.timeMagnet = 4;
         Host.Step(2);
         Assert.Equal(new[] { ((int)GameAttribute.Instance.distance).ToString(), "12", "3" }, new[] { gui.score.text, gui.coins.text, gui.bills.text });
-        Assert.Equal(new[] { "nitro_icon", "magnet_icon" }, new[] { gui.itemIcon1.spriteName, gui.itemIcon2.spriteName });
+        Assert.Equal("nitro_icon", gui.itemIcon1.spriteName);
         Host.Run(1f);
         Assert.Equal(0.5f, gui.itemBar1.value, 1);
+
+        var wall = new GameObject("Wall").AddComponent<ObstacleType>();
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        float distance = GameAttribute.Instance.distance;
+        Host.Run(2f);
+        Assert.True(wall.gameObject.activeSelf);
+        Assert.Equal(new object[] { true, "FREE", "3", distance }, new object[] { gui.panelSaveMe.activeSelf, gui.saveMeCostBills.text, gui.saveMeCountDownText.text, GameAttribute.Instance.distance });
+        Host.Run(3.1f);
+        Host.Step(200);
+
+        Assert.Equal(new object[] { false, true }, new object[] { gui.panelSaveMe.activeSelf, gui.panelScore.activeSelf });
+        Assert.Equal(new[] { ((int)distance).ToString(), "12", "3" }, new[] { gui.finalScore.text, gui.finalCoins.text, gui.finalBills.text });
+        Assert.Equal(new[] { 112, 3, (int)distance, 1 }, new[] { GameData.LoadCoinsAmount(), GameData.LoadBucksAmount(), GameData.LoadHighScore(), highScores });
+        Assert.Equal(new[] { "112", "3" }, new[] { gui.totalCoins[0].text, gui.totalBills[0].text });
     }
 
     [Fact]

@@ -54,6 +54,40 @@ public class PurchaseTests : SceneTest
     }
 
     [Fact]
+    public void TheFirstSaveMeIsFreeTheNextCostsBucksAndWithTooFewTheBuckPackOpensAndTheRunStaysLost()
+    {
+        var player = new GameObject("Player").AddComponent<Controller>();
+        Collider body = Gui.Child(player.gameObject, "Body").AddComponent<Collider>();
+        GameController.Instance.player = player.gameObject;
+        GameController.Instance.StartPlaying();
+        ShopCharacter.Instance.AddBucks(7, null);
+        var ramp = new GameObject("Ramp").AddComponent<ObstacleType>();
+        Host.Set(ramp, "isRamp", true);
+        var wall = new GameObject("Wall").AddComponent<ObstacleType>();
+
+        ramp.gameObject.SendMessage("OnTriggerEnter", body);
+        Assert.Equal(1, GameAttribute.Instance.life);
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        Host.Run(1f);
+        Assert.Equal(0f, GameAttribute.Instance.CurrentRaceSpeed);
+        GameController.Instance.SaveMe();
+        Assert.Equal(new[] { 7, 1, 1 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.life, GameAttribute.Instance.saveMeCount });
+        Assert.Equal(10f, GameAttribute.Instance.CurrentRaceSpeed);
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        GameController.Instance.SaveMe();
+        Assert.Equal(new[] { 2, 2 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.saveMeCount });
+
+        wall.gameObject.SendMessage("OnTriggerEnter", body);
+        GameController.Instance.SaveMe();
+        Assert.True(gui.IsPopUpActive("Currency Offer"));
+        Assert.Equal("buck_pack_1", GameData.LoadPackageToBuy());
+        Assert.Equal(new[] { 0, 2 }, new[] { GameAttribute.Instance.life, GameData.LoadBucksAmount() });
+        Host.Run(5.1f);
+        Assert.Equal((int)GameAttribute.Instance.distance, GameAttribute.Instance.score);
+        Assert.Equal(0f, GameAttribute.Instance.CurrentRaceSpeed);
+    }
+
+    [Fact]
     public void MissingPiecesOpenThePiecesPopUpWhichBuysOnceTheyAreThere()
     {
         CharacterData robber = PurchasesManager.Instance.Characters[1];

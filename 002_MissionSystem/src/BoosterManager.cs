@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// When each kind of booster was last shown in the race, and how long it waits before showing again.
+/// When each kind of booster was last shown in the race, and how long it waits before showing again;
+/// each race starts with none shown.
 /// </summary>
 public class BoosterManager : Singleton<BoosterManager>
 {
@@ -25,6 +26,17 @@ public class BoosterManager : Singleton<BoosterManager>
     public Dictionary<Item.TypeItem, BoosterTimes> BoosterTimeTracker { get; private set; }
 
     protected override void onAwake()
+    {
+        forgetTimes();
+        GameController.OnPlay += forgetTimes;
+    }
+
+    private void OnDestroy()
+    {
+        GameController.OnPlay -= forgetTimes;
+    }
+
+    private void forgetTimes()
     {
         BoosterTimeTracker = new Dictionary<Item.TypeItem, BoosterTimes>();
         foreach (BoosterCooldown booster in cooldowns)

@@ -80,6 +80,11 @@ public class GUIManager : Singleton<GUIManager>
         return activeSection != null && activeSection.Id == sectionId;
     }
 
+    public bool HasSection(string sectionId)
+    {
+        return Array.Exists(configuration.SectionsInfo, section => section.Id == sectionId);
+    }
+
     /// <summary>
     /// Shows the section's buttons on the bottom bar, raises OnSectionChanged and opens its first panel.
     /// </summary>

@@ -43,6 +43,27 @@ public class GameAttribute : Singleton<GameAttribute>
     /// </summary>
     public float CurrentRaceSpeed { get { return paused ? 0 : raceSpeed * speedMultiplier; } }
 
+    /// <summary>
+    /// The lives a run starts with, and a save gives back.
+    /// </summary>
+    public int StartLife { get; private set; }
+
+    protected override void onAwake()
+    {
+        StartLife = life;
+    }
+
+    /// <summary>
+    /// A new run counts from nothing, with the start's life, and runs.
+    /// </summary>
+    public void ResetRun()
+    {
+        distance = coin = 0;
+        score = GameplayBucksAmount = saveMeCount = 0;
+        life = StartLife;
+        paused = false;
+    }
+
     public void Pause()
     {
         paused = true;

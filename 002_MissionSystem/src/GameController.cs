@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,6 +41,7 @@ public class GameController : Singleton<GameController>
     public float saveMeTime = 5f;
 
     [SerializeField] private int saveMeCost = 5;
+    private Coroutine saveMeOffer;
     [SerializeField] private GameObject tutorial;
 
     [SerializeField] private List<ControllerEnemyRandom> enemyRandomControllers = new List<ControllerEnemyRandom>();
@@ -104,8 +106,120 @@ public class GameController : Singleton<GameController>
     public void StartPlaying()
     {
         raceTime = 0;
+        saveMeUsed = false;
+        GameAttribute.Instance.ResetRun();
         GameAttribute.Instance.isPlaying = true;
+        if (CameraFollow.Instance != null && player != null)
+        {
+            CameraFollow.Instance.Init(player.transform);
+        }
         OnPlay();
+    }
+
+    /// <summary>
+    /// The player crashed: a life is lost, and with the last one the run, unless the save-me offer
+    /// saves it.
+    /// </summary>
+    public void Crash()
+    {
+        GameAttribute.Instance.life--;
+        if (GameAttribute.Instance.life == 0)
+        {
+            saveMeOffer = StartCoroutine(offerSaveMe());
+        }
+    }
+
+    /// <summary>
+    /// The race stands still while the save-me offer runs; when it runs out, the run is over.
+    /// </summary>
+    private IEnumerator offerSaveMe()
+    {
+        GameAttribute.Instance.Pause();
+        GUIControllerGP gui = GUIControllerGP.instance;
+        if (gui != null)
+        {
+            gui.SaveMeOn(saveMeTime);
+        }
+        openSection("Save Me");
+        for (float left = saveMeTime; left > 0; left -= Time.deltaTime)
+        {
+            if (gui != null)
+            {
+                gui.SaveMeUpdate(left);
+            }
+            yield return null;
+        }
+        if (gui != null)
+        {
+            gui.SaveMeOff();
+        }
+        endRun();
+    }
+
+    /// <summary>
+    /// The save-me offer's button: the run's first save is free, later ones cost GetSaveMeCost()
+    /// bucks. A save gives the life back and the race goes on.
+    /// </summary>
+    public void SaveMe()
+    {
+        if (saveMeUsed)
+        {
+            int cost = GetSaveMeCost();
+            if (GameData.LoadBucksAmount() + GameAttribute.Instance.GameplayBucksAmount < cost)
+            {
+                ShopCharacter.Instance.AskForBuckPackage(cost - GameAttribute.Instance.GameplayBucksAmount);
+                return;
+            }
+            ShopCharacter.Instance.AddBucks(-cost, "SaveMe");
+        }
+        StopCoroutine(saveMeOffer);
+        saveMeUsed = true;
+        GameAttribute.Instance.saveMeCount++;
+        GameAttribute.Instance.life = GameAttribute.Instance.StartLife;
+        GUIControllerGP gui = GUIControllerGP.instance;
+        if (gui != null)
+        {
+            gui.SaveMeOff();
+            gui.Resume(3);
+        }
+        else
+        {
+            GameAttribute.Instance.Resume();
+        }
+    }
+
+    /// <summary>
+    /// The run is over: its coins and bucks go to the wallet, its score is kept, and the score screen
+    /// shows it. The race ends with Replay or the way back to the garage.
+    /// </summary>
+    private void endRun()
+    {
+        GameAttribute run = GameAttribute.Instance;
+        run.score = (int)run.distance;
+        if (run.score > GameData.LoadHighScore())
+        {
+            GameData.SaveHighScore(run.score);
+            OnNewHighScoreAchieved();
+        }
+        ShopCharacter.Instance.AddCoins((int)run.coin, null);
+        ShopCharacter.Instance.AddBucks(run.GameplayBucksAmount, null);
+        if (GUIControllerGP.instance != null)
+        {
+            GUIControllerGP.instance.StartCoroutine(GUIControllerGP.instance.End());
+        }
+        openSection("Score");
+    }
+
+    /// <summary>
+    /// Opens the section when the scene's GUI manager is configured with it.
+    /// </summary>
+    private static void openSection(string sectionId)
+    {
+        GUIManager gui = FindObjectOfType<GUIManager>();
+        if (gui != null && gui.HasSection(sectionId))
+        {
+            gui.OpenSectionWithId(sectionId);
+        }
     }
 
     /// <summary>

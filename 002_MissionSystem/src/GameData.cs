@@ -98,6 +98,11 @@ public static class GameData
         return PlayerPrefs.GetInt("HighScore", 0);
     }
 
+    public static void SaveHighScore(int score)
+    {
+        PlayerPrefs.SetInt("HighScore", score);
+    }
+
     /// <summary>
     /// The store product the player last asked for.
     /// </summary>

@@ -26,6 +26,11 @@ public class Item : MonoBehaviour
     public ParticleSystem[] particles;
 
     /// <summary>
+    /// The seconds that a sprint, magnet or score multiplier picked up lasts.
+    /// </summary>
+    [SerializeField] private float seconds;
+
+    /// <summary>
     /// The road pattern the item was laid with.
     /// </summary>
     public int currentPatternIndex;
@@ -54,12 +59,27 @@ public class Item : MonoBehaviour
     }
 
     /// <summary>
-    /// The controller picks the item up: an active item is reported and hides.
+    /// The player's own controller picks the item up: a power-up starts its timer, and an active
+    /// item is reported and hides. Enemies' controllers are subclasses and pick nothing up.
     /// </summary>
     public virtual void ItemGet(Controller controller)
     {
-        if (itemActive)
+        if (controller.GetType() == typeof(Controller) && itemActive)
         {
+            switch (itemType)
+            {
+                case TypeItem.ItemSprint:
+                    controller.timeSprint = seconds;
+                    break;
+                case TypeItem.ItemMagnet:
+                    controller.timeMagnet = seconds;
+                    break;
+                case TypeItem.ItemMultiplyX2:
+                case TypeItem.ItemMultiplyX5:
+                case TypeItem.ItemMultiplyX10:
+                    controller.timeMultiply = seconds;
+                    break;
+            }
             Controller.OnPlayerGotItem(this);
             HideObj();
         }

@@ -15,6 +15,17 @@ public class ObstacleType : Item
         return isRamp;
     }
 
+    /// <summary>
+    /// Nothing is picked up: the player's own controller crashes into an obstacle that is no ramp.
+    /// </summary>
+    public override void ItemGet(Controller controller)
+    {
+        if (!isRamp && controller.GetType() == typeof(Controller))
+        {
+            GameController.Instance.Crash();
+        }
+    }
+
     public void ObstacleDestroyed()
     {
         HideObj();
