@@ -1,9 +1,14 @@
 // The host's part: builds a scene in code, steps frames on the engine stand-in and prints what the scripts did.
+// The sheet web service stand-in serves the bundled sheets at the address the sheet assets name while it runs.
 using System;
+using System.IO;
 using System.Linq;
 using MailSystem;
 using MissionSystem;
 using UnityEngine;
+
+using var sheetService = new SheetServer(Path.Combine(Application.dataPath, "Resources", "Sheets"),
+    Resources.Load<GoogleSpreadSheetsInfo>("Google Spread Sheets Info Live").WebServiceUrl);
 
 T Prefab<T>(string id) where T : Component
 {
