@@ -156,7 +156,7 @@ public class ShopCharacter : Singleton<ShopCharacter>
 
     private static void showNextLevelCost(ItemData[] levels, int level, Action<int, bool, bool> show)
     {
-        ItemData next = levels[Math.Min(level, levels.Length - 1)];
+        ItemData next = levels.Length == 0 ? new ItemData() : levels[Math.Min(level, levels.Length - 1)];
         show(next.price, next.priceType == CurrencyType.Coin, next.priceType == CurrencyType.Buck);
     }
 
