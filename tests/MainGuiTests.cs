@@ -94,7 +94,7 @@ public class MainGuiTests : SceneTest
         ShopCharacter.Instance.players = cars.Select(car => new ShopCharacter.CharacterData { player = car }).ToArray();
         ShopCharacter.Instance.enemyFollow = new GameObject("Police");
         ShopCharacter.Instance.enemyFollow.transform.position = new Vector3(0, 0, -30);
-        PlayerPrefs.SetInt("SelectedPlayer", 1);
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
         GameController.Instance.player = cars[1];
         var cameraObject = new GameObject("Camera");
         cameraObject.AddComponent<Camera>();

@@ -37,7 +37,7 @@ public class MissionTests : SceneTest
         Assert.False(MissionBuilder.GetNewMission("MAGNET", 2).CheckMissionCompleted(progress));
         Assert.True(MissionBuilder.GetNewMission("MULT_SCORE", 3).CheckMissionCompleted(progress));
         Assert.False(MissionBuilder.GetNewMission("USE_CAR", 1).CheckMissionCompleted(progress));
-        PlayerPrefs.SetInt("SelectedPlayer", 1);
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
         Assert.True(MissionBuilder.GetNewMission("USE_CAR", 1).CheckMissionCompleted(progress));
     }
 

@@ -100,11 +100,11 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public PurchaseInfo CurrentPurchaseWithPieces { get; set; }
 
     /// <summary>
-    /// The index of the selected player, as saved.
+    /// The index of the selected player: the selected vehicle's, as saved.
     /// </summary>
     public int GetSelectedPlayer()
     {
-        return PlayerPrefs.GetInt("SelectedPlayer", 0);
+        return selectedVehicle;
     }
 
     private static int selectedCharacter { get { return PlayerPrefs.GetInt("SelectedCharacter", 0); } }
