@@ -27,11 +27,9 @@ public class MissionTests : SceneTest
 
         var first = new GameObject("First");
         var second = new GameObject("Second");
-        ShopCharacter.Instance.players = new[]
-        {
-            new ShopCharacter.CharacterData { nitroLevel = 2, magnetLevel = 1, multScoreLevel = 1, player = first },
-            new ShopCharacter.CharacterData { nitroLevel = 4, magnetLevel = 1, multScoreLevel = 3, player = second }
-        };
+        ShopCharacter.Instance.players = new[] { new ShopCharacter.CharacterData { player = first }, new ShopCharacter.CharacterData { player = second } };
+        PlayerPrefs.SetInt("NitroLevel1", 4);
+        PlayerPrefs.SetInt("MultScoreLevel1", 3);
         Assert.IsType<ShopMission>(MissionBuilder.GetNewMission("NITRO", 4));
         Assert.True(MissionBuilder.GetNewMission("NITRO", 4).CheckMissionCompleted(progress));
         Assert.False(MissionBuilder.GetNewMission("MAGNET", 2).CheckMissionCompleted(progress));

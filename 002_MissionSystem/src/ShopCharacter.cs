@@ -38,14 +38,11 @@ public class ShopCharacter : Singleton<ShopCharacter>
     }
 
     /// <summary>
-    /// A playable character: its vehicle's upgrade levels and its object in the scene.
+    /// A playable character: its object in the scene; its vehicle's upgrade levels are saved in GameData.
     /// </summary>
     [Serializable]
     public class CharacterData
     {
-        public int nitroLevel;
-        public int magnetLevel;
-        public int multScoreLevel;
         public GameObject player;
     }
 

@@ -28,7 +28,7 @@ public class ShopMission : Mission
     {
         for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.Instance.players[i].nitroLevel >= objective)
+            if (GameData.LoadNitroLevel(i) >= objective)
             {
                 return true;
             }
@@ -40,7 +40,7 @@ public class ShopMission : Mission
     {
         for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.Instance.players[i].magnetLevel >= objective)
+            if (GameData.LoadMagnetLevel(i) >= objective)
             {
                 return true;
             }
@@ -52,7 +52,7 @@ public class ShopMission : Mission
     {
         for (int i = 0; i < ShopCharacter.Instance.players.Length; i++)
         {
-            if (ShopCharacter.Instance.players[i].multScoreLevel >= objective)
+            if (GameData.LoadMultScoreLevel(i) >= objective)
             {
                 return true;
             }
