@@ -227,12 +227,17 @@ public class ShopCharacter : Singleton<ShopCharacter>
     }
 
     /// <summary>
-    /// Adds coins, or spends them when negative; with a concept the change is reported to analytics.
+    /// Adds coins, or spends them when negative, and shows the new total; with a concept the change is
+    /// reported to analytics.
     /// </summary>
     public void AddCoins(int amount, string concept)
     {
         GameData.SaveCoinsAmount(GameData.LoadCoinsAmount() + amount);
         GameData.SaveToDisk();
+        if (GUIControllerGP.instance != null)
+        {
+            GUIControllerGP.instance.SetTotalCoins(GameData.LoadCoinsAmount());
+        }
         if (!string.IsNullOrEmpty(concept))
         {
             AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Coin);
@@ -243,6 +248,10 @@ public class ShopCharacter : Singleton<ShopCharacter>
     {
         GameData.SaveBucksAmount(GameData.LoadBucksAmount() + amount);
         GameData.SaveToDisk();
+        if (GUIControllerGP.instance != null)
+        {
+            GUIControllerGP.instance.SetTotalBills(GameData.LoadBucksAmount());
+        }
         if (!string.IsNullOrEmpty(concept))
         {
             AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Buck);
