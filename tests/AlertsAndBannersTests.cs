@@ -2,9 +2,6 @@ using Purchases;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A pop-up with nothing of its own, as the banners are.</summary>
-public class PlainPopUp : PopUpController { }
-
 public class AlertsAndBannersTests : SceneTest
 {
     [Fact]
@@ -48,7 +45,7 @@ public class AlertsAndBannersTests : SceneTest
             var manager = sheets.AddComponent<SpreadsheetsManager>();
             GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Garage", "Cars") },
                 new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Cars") },
-                new PopUpController[] { Gui.Prefab<PlainPopUp>("BannerStarterPack"), Gui.Prefab<PlainPopUp>("BannerUnlockAllVehicles") });
+                new PopUpController[] { Gui.Prefab<PopUpController>("BannerStarterPack"), Gui.Prefab<PopUpController>("BannerUnlockAllVehicles") });
             Host.Step(2);
             var banners = new GameObject("Banners");
             banners.SetActive(false);

@@ -2,9 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A pop-up that GUIManager opens and closes by its id. Awake calls onAwake, which subclasses override.
+/// A pop-up that GUIManager opens and closes by its id; a plain one serves the banners. Awake calls
+/// onAwake, which subclasses override.
 /// </summary>
-public abstract class PopUpController : MonoBehaviour
+public class PopUpController : MonoBehaviour
 {
     [SerializeField] private string id;
 
