@@ -86,6 +86,35 @@ public class MainGuiTests : SceneTest
     }
 
     [Fact]
+    public void TheNitroButtonBuysTheNextLevelWithCoinsUntilTheyRunShortAndTheEmptyMagnetListBuysNothing()
+    {
+        new GameObject("Garage").AddComponent<GarageSettingsSpreadsheetLoader>();
+        GUIManager manager = Gui.Build(new[] { Gui.Section("Main", "Main Menu") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu") },
+            new PopUpController[] { Gui.Prefab<PopUpController>("Currency Offer") });
+        ShopCharacter.Instance.players = new[] { new ShopCharacter.CharacterData(), new ShopCharacter.CharacterData() };
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
+        PlayerPrefs.SetInt("NitroLevel1", 2);
+        PlayerPrefs.SetInt("Coins", 500);
+        BuildMainGui();
+        Host.Step(12);
+        gui.ShopScreen();
+        UIButton nitro = gui.nitroPrice.transform.parent.GetComponent<UIButton>();
+        EventDelegate.Set(nitro.onClick, ShopCharacter.Instance.BuyNitro);
+
+        Gui.Tap(nitro);
+        Assert.Equal(new[] { "50", "600" }, new[] { gui.totalCoins[0].text, gui.nitroPrice.text });
+        Assert.True(gui.nitroShop.transform.Find("Bars").Find("3").gameObject.activeSelf);
+        Assert.True(MissionBuilder.GetNewMission("NITRO", 3).CheckMissionCompleted(null));
+        Gui.Tap(nitro);
+        Assert.True(manager.IsPopUpActive("Currency Offer"));
+        Assert.Equal(new[] { 3, 50 }, new[] { GameData.LoadNitroLevel(1), GameData.LoadCoinsAmount() });
+
+        Assert.False(gui.magnetPrice.transform.parent.GetComponent<UIButton>().isEnabled);
+        ShopCharacter.Instance.BuyMagnet();
+        Assert.Equal(new[] { 0, 50 }, new[] { GameData.LoadMagnetLevel(1), GameData.LoadCoinsAmount() });
+    }
+
+    [Fact]
     public void PlayRunsTheIntroThenTheHudFollowsTheRaceAndItsPowerUps()
     {
         var cars = Enumerable.Range(0, 3).Select(i => new GameObject("Car " + i)).ToArray();

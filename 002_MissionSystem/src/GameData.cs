@@ -93,6 +93,21 @@ public static class GameData
         return PlayerPrefs.GetInt("MultScoreLevel" + carIndex, 0);
     }
 
+    public static void SaveNitroLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("NitroLevel" + carIndex, level);
+    }
+
+    public static void SaveMagnetLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("MagnetLevel" + carIndex, level);
+    }
+
+    public static void SaveMultScoreLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("MultScoreLevel" + carIndex, level);
+    }
+
     public static int LoadHighScore()
     {
         return PlayerPrefs.GetInt("HighScore", 0);

@@ -158,6 +158,60 @@ public class ShopCharacter : Singleton<ShopCharacter>
     }
 
     /// <summary>
+    /// The shop's upgrade buttons: each buys the selected vehicle's next level of its upgrade.
+    /// </summary>
+    public void BuyNitro()
+    {
+        buyUpgrade(nitroLevels, GameData.LoadNitroLevel, GameData.SaveNitroLevel, "NitroUpgrade");
+    }
+
+    public void BuyMagnet()
+    {
+        buyUpgrade(magnetLevels, GameData.LoadMagnetLevel, GameData.SaveMagnetLevel, "MagnetUpgrade");
+    }
+
+    public void BuyMultScore()
+    {
+        buyUpgrade(multScoreLevels, GameData.LoadMultScoreLevel, GameData.SaveMultScoreLevel, "MultScoreUpgrade");
+    }
+
+    /// <summary>
+    /// Pays the next level's price in its currency, saves the level and shows the next price and bars;
+    /// with too little of the currency it offers a pack instead, and at the last level it buys nothing.
+    /// </summary>
+    private void buyUpgrade(ItemData[] levels, Func<int, int> load, Action<int, int> save, string concept)
+    {
+        int vehicle = GetIndexSelect();
+        int level = load(vehicle);
+        if (level >= levels.Length)
+        {
+            return;
+        }
+        ItemData next = levels[level];
+        if (next.priceType == CurrencyType.Coin)
+        {
+            if (GameData.LoadCoinsAmount() < next.price)
+            {
+                AskForCoinPackage(next.price, 1);
+                return;
+            }
+            AddCoins(-next.price, concept);
+        }
+        else
+        {
+            if (GameData.LoadBucksAmount() < next.price)
+            {
+                AskForBuckPackage(next.price);
+                return;
+            }
+            AddBucks(-next.price, concept);
+        }
+        save(vehicle, level + 1);
+        GameData.SaveToDisk();
+        StartCoroutine(SetItemsCost());
+    }
+
+    /// <summary>
     /// The garage again: every player's car stands in line, at rest.
     /// </summary>
     public void Init()
