@@ -115,6 +115,26 @@ public class MainGuiTests : SceneTest
     }
 
     [Fact]
+    public void TheSoundButtonsSwitchTheSavedSettingTheirOnOffStatesAndWhetherSoundsPlay()
+    {
+        var go = new Audio.Audio { Name = "Go" };
+        Host.Set(SoundManager.Instance, "sounds", new[] { go });
+        BuildMainGui();
+        Host.Step(12);
+        UIButton menuSound = gui.soundBttMM.AddComponent<UIButton>(), raceSound = gui.soundBttGP.AddComponent<UIButton>();
+        EventDelegate.Set(menuSound.onClick, gui.SwitchSound);
+        EventDelegate.Set(raceSound.onClick, gui.SwitchSound);
+
+        Gui.Tap(menuSound);
+        gui.EnableGo();
+        Assert.Equal(new[] { false, true, true, false }, new[] { GameData.LoadSound(), gui.soundBttMM.transform.Find("OFF").gameObject.activeSelf,
+            gui.soundBttGP.transform.Find("OFF").gameObject.activeSelf, go.IsPlaying });
+        Gui.Tap(raceSound);
+        gui.EnableGo();
+        Assert.True(GameData.LoadSound() && go.IsPlaying && gui.soundBttMM.transform.Find("ON").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void PlayRunsTheIntroThenTheHudFollowsTheRaceAndItsPowerUps()
     {
         var cars = Enumerable.Range(0, 3).Select(i => new GameObject("Car " + i)).ToArray();

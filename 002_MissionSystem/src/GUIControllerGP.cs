@@ -1621,6 +1621,13 @@ public class GUIControllerGP : MonoBehaviour
 		}
 	}
 	
+	public void SwitchSound()
+	{
+		GameData.SaveSound(!GameData.LoadSound());
+		GameData.SaveToDisk();
+		UpdateSoundBtt();
+	}
+	
 	public void EnableCountDown()
 	{
 		if (IsCountDownEnabled())

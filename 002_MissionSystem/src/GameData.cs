@@ -67,6 +67,11 @@ public static class GameData
         return PlayerPrefs.GetInt("Sound", 1) == 1;
     }
 
+    public static void SaveSound(bool on)
+    {
+        PlayerPrefs.SetInt("Sound", on ? 1 : 0);
+    }
+
     /// <summary>
     /// How many news the main menu's badge announces.
     /// </summary>

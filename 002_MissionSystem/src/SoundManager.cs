@@ -31,12 +31,13 @@ public class SoundManager : Singleton<SoundManager>
     }
 
     /// <summary>
-    /// Starts the sound at its full volume; an unknown name plays nothing.
+    /// Starts the sound at its full volume; an unknown name, or any while the sound setting is off,
+    /// plays nothing.
     /// </summary>
     public void Play(string name)
     {
         Audio.Audio sound = GetAudioWithName(name);
-        if (sound != null)
+        if (sound != null && GameData.LoadSound())
         {
             sound.Volume = sound.MaxVolume;
             sound.IsPlaying = true;
