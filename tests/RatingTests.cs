@@ -25,6 +25,8 @@ public class RatingTests : SceneTest
     private static RateMePanel BuildRatingScene(out GUIManager gui)
     {
         new GameObject("Settings").AddComponent<GoogleSheetGameSettings>();
+        var box = Gui.Prefab<BoxRewardPopUpController>("Box Reward");
+        Host.Set(box, "possibleRewards", new[] { new ShopCharacter.BoxItemInfo { item = ShopCharacter.BoxItem.Coin, amount = 5 } });
         var prefab = Gui.Prefab<RateMePanel>("RatingDialog");
         foreach (string panel in new[] { "MainPanel", "FeedbackPanel", "RatingPanel" })
         {
@@ -33,13 +35,13 @@ public class RatingTests : SceneTest
             child.AddComponent<TweenAlpha>().enabled = false;
         }
         gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu") },
-            new PopUpController[] { prefab });
+            new PopUpController[] { prefab, box });
         Host.Step(2);
         return gui.GetComponentInChildren<RateMePanel>();
     }
 
     [Fact]
-    public void TheRatingDialogOpensOnTheSecondSessionAfterAnEventInACalmMomentAndRecordsTheRating()
+    public void TheRatingDialogOpensOnTheSecondSessionAfterABoxIsOpenedInACalmMomentAndRecordsTheRating()
     {
         BuildRatingScene(out GUIManager gui);
         Host.Step(1, 241f);
@@ -51,7 +53,9 @@ public class RatingTests : SceneTest
         RateMePanel panel = BuildRatingScene(out gui);
         Assert.Equal(2, PlayerPrefs.GetInt("RateNumSessions", 0));
         Host.Step(1, 241f);
-        ShopCharacter.OnPlayerOpenedBox();
+        gui.OpenPopUpWithId("Box Reward");
+        Host.Step();
+        gui.CloseActivePopUp();
         Host.Step();
         Thread.Sleep(400);
         Host.Step(2);

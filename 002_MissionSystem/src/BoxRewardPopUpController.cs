@@ -20,5 +20,6 @@ public class BoxRewardPopUpController : PopUpController
         ShopCharacter.Instance.GiveBoxReward(reward);
         amountLabel.text = "x" + reward.amount;
         OnPlayerOpenedSafe(reward, false);
+        ShopCharacter.OnPlayerOpenedBox();
     }
 }
