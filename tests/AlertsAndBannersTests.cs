@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Purchases;
 using UnityEngine;
 using Xunit;
@@ -32,26 +34,33 @@ public class AlertsAndBannersTests : SceneTest
         Assert.False(alerts[2].activeSelf);
     }
 
+    /// <summary>The main menu and the garage's cars with the pop-ups, and the banners once the sheets have loaded.</summary>
+    private static GUIManager BuildBanners(string url, params string[] popUpIds)
+    {
+        var sheets = new GameObject("Sheets");
+        var spreadsheet = sheets.AddComponent<AlleTro.GoogleSpreadsheet>();
+        spreadsheet.webServiceUrl = url;
+        spreadsheet.spreadsheetId = "robber-data";
+        var manager = sheets.AddComponent<SpreadsheetsManager>();
+        GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Garage", "Cars") },
+            new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Cars") },
+            popUpIds.Select(id => Gui.Prefab<PopUpController>(id)).ToArray());
+        Host.Step(2);
+        var banners = new GameObject("Banners");
+        banners.SetActive(false);
+        Host.Set(banners.AddComponent<BannersManager>(), "packsOfferedRotationOnMainMenu", new[] { "StarterPack" });
+        banners.SetActive(true);
+        StepUntil(() => manager.IsSystemInitialized);
+        return gui;
+    }
+
     [Fact]
     public void BannersOpenEveryNthMenuVisitAfterTheSheetsDelayAndInTheGarage()
     {
         string url = Serve(BundledSheets, out SheetServer server);
         using (server)
         {
-            var sheets = new GameObject("Sheets");
-            var spreadsheet = sheets.AddComponent<AlleTro.GoogleSpreadsheet>();
-            spreadsheet.webServiceUrl = url;
-            spreadsheet.spreadsheetId = "robber-data";
-            var manager = sheets.AddComponent<SpreadsheetsManager>();
-            GUIManager gui = Gui.Build(new[] { Gui.Section("Main", "Main Menu"), Gui.Section("Garage", "Cars") },
-                new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu"), Gui.Prefab<MainMenuPanelController>("Cars") },
-                new PopUpController[] { Gui.Prefab<PopUpController>("BannerStarterPack"), Gui.Prefab<PopUpController>("BannerUnlockAllVehicles") });
-            Host.Step(2);
-            var banners = new GameObject("Banners");
-            banners.SetActive(false);
-            Host.Set(banners.AddComponent<BannersManager>(), "packsOfferedRotationOnMainMenu", new[] { "StarterPack" });
-            banners.SetActive(true);
-            StepUntil(() => manager.IsSystemInitialized);
+            GUIManager gui = BuildBanners(url, "BannerStarterPack", "BannerUnlockAllVehicles");
 
             gui.OpenPanelWithId("Main Menu");
             gui.OpenPanelWithId("Main Menu");
@@ -71,6 +80,28 @@ public class AlertsAndBannersTests : SceneTest
             gui.OpenSectionWithId("Garage");
             Host.Run(1.1f);
             Assert.True(gui.IsPopUpActive("BannerUnlockAllVehicles"));
+        }
+    }
+
+    [Fact]
+    public void TheBannerOpenedAsTheNewsCloseGivesBackTheMenuAndCarsOpenedOverThemRaiseOnlyTheirActivation()
+    {
+        string url = Serve(BundledSheets, out SheetServer server);
+        using (server)
+        {
+            GUIManager gui = BuildBanners(url, "News", "BannerStars");
+            gui.OpenPopUpWithId("News");
+            gui.CloseActivePopUp();
+            Assert.True(gui.IsPopUpActive("BannerStars"));
+            gui.CloseActivePopUp();
+            Assert.True(gui.IsPanelActive("Main Menu"));
+
+            var activations = new List<string>();
+            GUIManager.OnPanelActivation += activations.Add;
+            gui.OpenPopUpWithId("News");
+            gui.OpenPanelWithId("Cars");
+            GUIManager.OnPanelActivation -= activations.Add;
+            Assert.Equal(new[] { "Cars" }, activations);
         }
     }
 }

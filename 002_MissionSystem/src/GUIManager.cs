@@ -97,7 +97,8 @@ public class GUIManager : Singleton<GUIManager>
     }
 
     /// <summary>
-    /// Closes the open pop-ups and the active panel, then opens the panel, in its section.
+    /// Closes the open pop-ups, without opening again the panel they closed, and the active panel, then
+    /// opens the panel, in its section.
     /// </summary>
     public void OpenPanelWithId(string panelId)
     {
@@ -106,26 +107,27 @@ public class GUIManager : Singleton<GUIManager>
         {
             enterSection(panelSection);
         }
+        panelClosedByPopUp = null;
         while (openPopUps.Count > 0)
         {
             CloseActivePopUp();
         }
         closeActivePanel();
-        panelClosedByPopUp = null;
         activePanel = panels[panelId];
         activePanel.Open();
         OnPanelActivation(panelId);
     }
 
     /// <summary>
-    /// Closes the active panel and opens the pop-up; the panel opens again when the pop-up closes.
+    /// Closes the active panel and opens the pop-up; the panel it closed, or the one that a closing
+    /// pop-up had closed, opens again when the pop-ups close.
     /// </summary>
     public void OpenPopUpWithId(string popUpId)
     {
         string closedPanelId = ActivePanelId;
         closeActivePanel();
         OpenPopUpWithIdWithoutClosePanel(popUpId);
-        panelClosedByPopUp = closedPanelId;
+        panelClosedByPopUp = closedPanelId ?? panelClosedByPopUp;
     }
 
     public void OpenPopUpWithIdWithoutClosePanel(string popUpId)
