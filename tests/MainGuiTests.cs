@@ -13,9 +13,10 @@ public class MainGuiTests : SceneTest
         return child;
     }
 
-    /// <summary>The main GUI as its prefab is wired: level bars, sound buttons, buy buttons around the prices, anchored bars.</summary>
+    /// <summary>The main GUI as its prefab is wired (level bars, sound buttons, buy buttons around the prices, anchored bars), beside the road's patterns.</summary>
     private void BuildMainGui()
     {
+        new GameObject("Patterns").AddComponent<PatternSystem>();
         var root = new GameObject("GUI");
         root.SetActive(false);
         gui = Host.AddWired<GUIControllerGP>(root);
@@ -51,7 +52,6 @@ public class MainGuiTests : SceneTest
         PlayerPrefs.SetInt("HighScore", 4321);
         PlayerPrefs.SetInt("Coins", 250);
         PlayerPrefs.SetInt("Bucks", 7);
-        _ = PatternSystem.Instance;
         BuildMainGui();
 
         Host.Step(5);

@@ -10,12 +10,12 @@ public class EnableDependingOnTheme : MonoBehaviour
     void OnEnable()
     {
         // Without a PatternSystem, targets keep whatever state they already have.
-        if (PatternSystem.Instance == null)
+        if (PatternSystem.instance == null)
             return;
         int themeIndex = 0;
         // Stops at the first match; with no match themeIndex ends equal to Length, so an empty
         // list hides every target.
-        for (; (themeIndex < (themesWhereTargetsWillBeEnabled.Length) && (themesWhereTargetsWillBeEnabled[themeIndex] != PatternSystem.Instance.CurrentThemeId)); themeIndex++)
+        for (; (themeIndex < (themesWhereTargetsWillBeEnabled.Length) && (themesWhereTargetsWillBeEnabled[themeIndex] != PatternSystem.instance.CurrentThemeId)); themeIndex++)
         {
         }
         this.enableObejctsIf(themeIndex < (themesWhereTargetsWillBeEnabled.Length));

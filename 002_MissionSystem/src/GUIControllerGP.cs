@@ -324,14 +324,14 @@ public class GUIControllerGP : MonoBehaviour
 	{
 		// Waits a single frame for PatternSystem. If it is still null after that, the next line
 		// throws.
-		if (PatternSystem.Instance == null)
+		if (PatternSystem.instance == null)
 		{
 			yield return 0;
 		}
 		//
-		while (PatternSystem.Instance.loadingComplete == false)
+		while (PatternSystem.instance.loadingComplete == false)
 		{
-			loadingBar.value = PatternSystem.Instance.loadingPercent / 100f;
+			loadingBar.value = PatternSystem.instance.loadingPercent / 100f;
 			yield return 0;
 		}
 		//

@@ -15,6 +15,11 @@ public class PatternSystem : Singleton<PatternSystem>
         public int itemPattern;
     }
 
+    /// <summary>
+    /// The scene's PatternSystem, or null where there is none; Instance makes one on first use.
+    /// </summary>
+    public static PatternSystem instance { get { return FindObjectOfType<PatternSystem>(); } }
+
     [SerializeField] private int[] themeIds = { 0 };
 
     public TutorialPatternEntry[] tutorialPattern = new TutorialPatternEntry[0];
