@@ -49,7 +49,7 @@ public class EconomyTests : SceneTest
     }
 
     [Fact]
-    public void SheetsSetPricesPacksUpgradesAndPieceTargetsThenBillingStarts()
+    public void SheetsSetPricesPacksUpgradesAndPieceTargets()
     {
         new GameObject("Settings").AddComponent<GoogleSheetGameSettings>();
         LoadGarageSheet();
@@ -64,7 +64,6 @@ public class EconomyTests : SceneTest
             catalogue.Vehicles[1].GameCurrencyPurchase.Price.Select(unit => unit.Amount + " " + unit.Currency));
         Assert.Equal(1500, ShopCharacter.Instance.nitroLevels[9].price);
         Assert.Equal(6, PiecesManager.Instance.TotalPiecesNeeded[CurrencyType.EpicPiece]);
-        Assert.True(AppEventHandler.Instance.IsBillingInitialized);
     }
 
     [Fact]

@@ -18,18 +18,16 @@ public class AppEventHandler : Singleton<AppEventHandler>
 
     public event Action OnPlayerMadeAPurchase = () => { };
 
-    public bool IsBillingInitialized { get; private set; }
-
     public static void ResetAdvertisingTimer()
     {
         LastAdvertisingTime = Time.realtimeSinceStartup;
     }
 
     /// <summary>
-    /// Starts the store; on this platform there is none, so nothing can be bought.
+    /// Starts billing: loads the Android store.
     /// </summary>
     public void InitBilling()
     {
-        IsBillingInitialized = true;
+        AndroidInAppPurchaseManager.instance.loadStore();
     }
 }
