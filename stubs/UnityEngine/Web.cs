@@ -13,14 +13,16 @@ namespace UnityEngine
 
         /// <summary>
         /// The machine has no way out, so a request to any host but this machine goes to the one the
-        /// UNITY_WWW_HOST setting names (host:port, by default the web service stand-in's 127.0.0.1:8765).
+        /// UNITY_WWW_HOST setting names (host:port, by default the web service stand-in's 127.0.0.1:8765);
+        /// when the setting is given, requests to this machine go there too.
         /// </summary>
         public WWW(string url)
         {
             var uri = new UriBuilder(url);
-            if (!uri.Uri.IsLoopback)
+            string setting = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
+            if (setting != null || !uri.Uri.IsLoopback)
             {
-                string[] host = (Environment.GetEnvironmentVariable("UNITY_WWW_HOST") ?? "127.0.0.1:8765").Split(':');
+                string[] host = (setting ?? "127.0.0.1:8765").Split(':');
                 uri.Host = host[0];
                 uri.Port = host.Length > 1 ? int.Parse(host[1]) : 80;
             }
