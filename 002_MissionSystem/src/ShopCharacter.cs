@@ -54,8 +54,8 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public static Action OnCharacterSelected = () => { };
 
     /// <summary>
-    /// Raised when a mail reward's rewarded video shown through the native bridge completes; the
-    /// mediation manager's videos reach AdsManager's events instead.
+    /// Listened to by the mail's panel and reward pop-up, but nothing raises them: the mail's rewarded
+    /// videos complete through AdsManager's events of the same names.
     /// </summary>
     public static Action OnMailSystemViewAdCompleted = () => { };
     public static Action OnMailSystemX2ViewAdCompleted = () => { };
