@@ -13,9 +13,10 @@ public class MainGuiTests : SceneTest
         return child;
     }
 
-    /// <summary>The main GUI as its prefab is wired: level bars, sound buttons, buy buttons around the prices, anchored bars.</summary>
+    /// <summary>The main GUI as its prefab is wired (level bars, sound buttons, buy buttons around the prices, anchored bars), beside the road's patterns.</summary>
     private void BuildMainGui()
     {
+        new GameObject("Patterns").AddComponent<PatternSystem>();
         var root = new GameObject("GUI");
         root.SetActive(false);
         gui = Host.AddWired<GUIControllerGP>(root);
@@ -51,7 +52,6 @@ public class MainGuiTests : SceneTest
         PlayerPrefs.SetInt("HighScore", 4321);
         PlayerPrefs.SetInt("Coins", 250);
         PlayerPrefs.SetInt("Bucks", 7);
-        _ = PatternSystem.Instance;
         BuildMainGui();
 
         Host.Step(5);
@@ -86,6 +86,55 @@ public class MainGuiTests : SceneTest
     }
 
     [Fact]
+    public void TheNitroButtonBuysTheNextLevelWithCoinsUntilTheyRunShortAndTheEmptyMagnetListBuysNothing()
+    {
+        new GameObject("Garage").AddComponent<GarageSettingsSpreadsheetLoader>();
+        GUIManager manager = Gui.Build(new[] { Gui.Section("Main", "Main Menu") }, new PanelController[] { Gui.Prefab<MainMenuPanelController>("Main Menu") },
+            new PopUpController[] { Gui.Prefab<PopUpController>("Currency Offer") });
+        ShopCharacter.Instance.players = new[] { new ShopCharacter.CharacterData(), new ShopCharacter.CharacterData() };
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
+        PlayerPrefs.SetInt("NitroLevel1", 2);
+        PlayerPrefs.SetInt("Coins", 500);
+        BuildMainGui();
+        Host.Step(12);
+        gui.ShopScreen();
+        UIButton nitro = gui.nitroPrice.transform.parent.GetComponent<UIButton>();
+        EventDelegate.Set(nitro.onClick, ShopCharacter.Instance.BuyNitro);
+
+        Gui.Tap(nitro);
+        Assert.Equal(new[] { "50", "600" }, new[] { gui.totalCoins[0].text, gui.nitroPrice.text });
+        Assert.True(gui.nitroShop.transform.Find("Bars").Find("3").gameObject.activeSelf);
+        Assert.True(MissionBuilder.GetNewMission("NITRO", 3).CheckMissionCompleted(null));
+        Gui.Tap(nitro);
+        Assert.True(manager.IsPopUpActive("Currency Offer"));
+        Assert.Equal(new[] { 3, 50 }, new[] { GameData.LoadNitroLevel(1), GameData.LoadCoinsAmount() });
+
+        Assert.False(gui.magnetPrice.transform.parent.GetComponent<UIButton>().isEnabled);
+        ShopCharacter.Instance.BuyMagnet();
+        Assert.Equal(new[] { 0, 50 }, new[] { GameData.LoadMagnetLevel(1), GameData.LoadCoinsAmount() });
+    }
+
+    [Fact]
+    public void TheSoundButtonsSwitchTheSavedSettingTheirOnOffStatesAndWhetherSoundsPlay()
+    {
+        var go = new Audio.Audio { Name = "Go" };
+        Host.Set(SoundManager.Instance, "sounds", new[] { go });
+        BuildMainGui();
+        Host.Step(12);
+        UIButton menuSound = gui.soundBttMM.AddComponent<UIButton>(), raceSound = gui.soundBttGP.AddComponent<UIButton>();
+        EventDelegate.Set(menuSound.onClick, gui.SwitchSound);
+        EventDelegate.Set(raceSound.onClick, gui.SwitchSound);
+
+        Gui.Tap(menuSound);
+        gui.EnableGo();
+        Assert.Equal(new[] { false, true, true, false }, new[] { GameData.LoadSound(), gui.soundBttMM.transform.Find("OFF").gameObject.activeSelf,
+            gui.soundBttGP.transform.Find("OFF").gameObject.activeSelf, go.IsPlaying });
+        Gui.Tap(raceSound);
+        gui.EnableGo();
+        Assert.True(GameData.LoadSound() && go.IsPlaying && gui.soundBttMM.transform.Find("ON").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ARaceFromPlayPicksUpCoinsAndNitroCrashesAndEndsOnTheScoreScreenWithTheRunInTheWallet()
     {
         PlayerPrefs.SetInt("HighScore", 5);
@@ -97,7 +146,7 @@ public class MainGuiTests : SceneTest
         ShopCharacter.Instance.players = cars.Select(car => new ShopCharacter.CharacterData { player = car }).ToArray();
         ShopCharacter.Instance.enemyFollow = new GameObject("Police");
         ShopCharacter.Instance.enemyFollow.transform.position = new Vector3(0, 0, -30);
-        PlayerPrefs.SetInt("SelectedPlayer", 1);
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
         GameController.Instance.player = cars[1];
         var cameraObject = new GameObject("Camera");
         cameraObject.AddComponent<Camera>();

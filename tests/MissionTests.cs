@@ -27,17 +27,15 @@ public class MissionTests : SceneTest
 
         var first = new GameObject("First");
         var second = new GameObject("Second");
-        ShopCharacter.Instance.players = new[]
-        {
-            new ShopCharacter.CharacterData { nitroLevel = 2, magnetLevel = 1, multScoreLevel = 1, player = first },
-            new ShopCharacter.CharacterData { nitroLevel = 4, magnetLevel = 1, multScoreLevel = 3, player = second }
-        };
+        ShopCharacter.Instance.players = new[] { new ShopCharacter.CharacterData { player = first }, new ShopCharacter.CharacterData { player = second } };
+        PlayerPrefs.SetInt("NitroLevel1", 4);
+        PlayerPrefs.SetInt("MultScoreLevel1", 3);
         Assert.IsType<ShopMission>(MissionBuilder.GetNewMission("NITRO", 4));
         Assert.True(MissionBuilder.GetNewMission("NITRO", 4).CheckMissionCompleted(progress));
         Assert.False(MissionBuilder.GetNewMission("MAGNET", 2).CheckMissionCompleted(progress));
         Assert.True(MissionBuilder.GetNewMission("MULT_SCORE", 3).CheckMissionCompleted(progress));
         Assert.False(MissionBuilder.GetNewMission("USE_CAR", 1).CheckMissionCompleted(progress));
-        PlayerPrefs.SetInt("SelectedPlayer", 1);
+        PlayerPrefs.SetInt("SelectedVehicle", 1);
         Assert.True(MissionBuilder.GetNewMission("USE_CAR", 1).CheckMissionCompleted(progress));
     }
 

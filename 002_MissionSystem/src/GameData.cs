@@ -67,6 +67,11 @@ public static class GameData
         return PlayerPrefs.GetInt("Sound", 1) == 1;
     }
 
+    public static void SaveSound(bool on)
+    {
+        PlayerPrefs.SetInt("Sound", on ? 1 : 0);
+    }
+
     /// <summary>
     /// How many news the main menu's badge announces.
     /// </summary>
@@ -91,6 +96,21 @@ public static class GameData
     public static int LoadMultScoreLevel(int carIndex)
     {
         return PlayerPrefs.GetInt("MultScoreLevel" + carIndex, 0);
+    }
+
+    public static void SaveNitroLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("NitroLevel" + carIndex, level);
+    }
+
+    public static void SaveMagnetLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("MagnetLevel" + carIndex, level);
+    }
+
+    public static void SaveMultScoreLevel(int carIndex, int level)
+    {
+        PlayerPrefs.SetInt("MultScoreLevel" + carIndex, level);
     }
 
     public static int LoadHighScore()

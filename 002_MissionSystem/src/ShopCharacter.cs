@@ -38,14 +38,11 @@ public class ShopCharacter : Singleton<ShopCharacter>
     }
 
     /// <summary>
-    /// A playable character: its vehicle's upgrade levels and its object in the scene.
+    /// A playable character: its object in the scene; its vehicle's upgrade levels are saved in GameData.
     /// </summary>
     [Serializable]
     public class CharacterData
     {
-        public int nitroLevel;
-        public int magnetLevel;
-        public int multScoreLevel;
         public GameObject player;
     }
 
@@ -57,8 +54,8 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public static Action OnCharacterSelected = () => { };
 
     /// <summary>
-    /// Raised when a mail reward's rewarded video shown through the native bridge completes; the
-    /// mediation manager's videos reach AdsManager's events instead.
+    /// Listened to by the mail's panel and reward pop-up, but nothing raises them: the mail's rewarded
+    /// videos complete through AdsManager's events of the same names.
     /// </summary>
     public static Action OnMailSystemViewAdCompleted = () => { };
     public static Action OnMailSystemX2ViewAdCompleted = () => { };
@@ -100,11 +97,11 @@ public class ShopCharacter : Singleton<ShopCharacter>
     public PurchaseInfo CurrentPurchaseWithPieces { get; set; }
 
     /// <summary>
-    /// The index of the selected player, as saved.
+    /// The index of the selected player: the selected vehicle's, as saved.
     /// </summary>
     public int GetSelectedPlayer()
     {
-        return PlayerPrefs.GetInt("SelectedPlayer", 0);
+        return selectedVehicle;
     }
 
     private static int selectedCharacter { get { return PlayerPrefs.GetInt("SelectedCharacter", 0); } }
@@ -156,8 +153,62 @@ public class ShopCharacter : Singleton<ShopCharacter>
 
     private static void showNextLevelCost(ItemData[] levels, int level, Action<int, bool, bool> show)
     {
-        ItemData next = levels[Math.Min(level, levels.Length - 1)];
+        ItemData next = levels.Length == 0 ? new ItemData() : levels[Math.Min(level, levels.Length - 1)];
         show(next.price, next.priceType == CurrencyType.Coin, next.priceType == CurrencyType.Buck);
+    }
+
+    /// <summary>
+    /// The shop's upgrade buttons: each buys the selected vehicle's next level of its upgrade.
+    /// </summary>
+    public void BuyNitro()
+    {
+        buyUpgrade(nitroLevels, GameData.LoadNitroLevel, GameData.SaveNitroLevel, "NitroUpgrade");
+    }
+
+    public void BuyMagnet()
+    {
+        buyUpgrade(magnetLevels, GameData.LoadMagnetLevel, GameData.SaveMagnetLevel, "MagnetUpgrade");
+    }
+
+    public void BuyMultScore()
+    {
+        buyUpgrade(multScoreLevels, GameData.LoadMultScoreLevel, GameData.SaveMultScoreLevel, "MultScoreUpgrade");
+    }
+
+    /// <summary>
+    /// Pays the next level's price in its currency, saves the level and shows the next price and bars;
+    /// with too little of the currency it offers a pack instead, and at the last level it buys nothing.
+    /// </summary>
+    private void buyUpgrade(ItemData[] levels, Func<int, int> load, Action<int, int> save, string concept)
+    {
+        int vehicle = GetIndexSelect();
+        int level = load(vehicle);
+        if (level >= levels.Length)
+        {
+            return;
+        }
+        ItemData next = levels[level];
+        if (next.priceType == CurrencyType.Coin)
+        {
+            if (GameData.LoadCoinsAmount() < next.price)
+            {
+                AskForCoinPackage(next.price, 1);
+                return;
+            }
+            AddCoins(-next.price, concept);
+        }
+        else
+        {
+            if (GameData.LoadBucksAmount() < next.price)
+            {
+                AskForBuckPackage(next.price);
+                return;
+            }
+            AddBucks(-next.price, concept);
+        }
+        save(vehicle, level + 1);
+        GameData.SaveToDisk();
+        StartCoroutine(SetItemsCost());
     }
 
     /// <summary>
@@ -230,12 +281,17 @@ public class ShopCharacter : Singleton<ShopCharacter>
     }
 
     /// <summary>
-    /// Adds coins, or spends them when negative; with a concept the change is reported to analytics.
+    /// Adds coins, or spends them when negative, and shows the new total; with a concept the change is
+    /// reported to analytics.
     /// </summary>
     public void AddCoins(int amount, string concept)
     {
         GameData.SaveCoinsAmount(GameData.LoadCoinsAmount() + amount);
         GameData.SaveToDisk();
+        if (GUIControllerGP.instance != null)
+        {
+            GUIControllerGP.instance.SetTotalCoins(GameData.LoadCoinsAmount());
+        }
         if (!string.IsNullOrEmpty(concept))
         {
             AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Coin);
@@ -246,6 +302,10 @@ public class ShopCharacter : Singleton<ShopCharacter>
     {
         GameData.SaveBucksAmount(GameData.LoadBucksAmount() + amount);
         GameData.SaveToDisk();
+        if (GUIControllerGP.instance != null)
+        {
+            GUIControllerGP.instance.SetTotalBills(GameData.LoadBucksAmount());
+        }
         if (!string.IsNullOrEmpty(concept))
         {
             AnalyticsManager.GenerateOneCurrencyBalance(concept, amount, CurrencyType.Buck);
