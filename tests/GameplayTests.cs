@@ -236,7 +236,7 @@ public class GameplayTests : SceneTest
     }
 
     [Fact]
-    public void ASecondRaceStartsFromNothingShowsBoostersAgainAndItsSkillButtonStartsReady()
+    public void ASaveAndASecondRaceOpenTheGameplayPanelTheSkillButtonRecoversAndTheSecondRaceStartsFromNothing()
     {
         var boosters = new GameObject("Boosters");
         boosters.SetActive(false);
@@ -262,13 +262,18 @@ public class GameplayTests : SceneTest
         var wall = new GameObject("Wall").AddComponent<ObstacleType>();
         wall.gameObject.SendMessage("OnTriggerEnter", body);
         GameController.Instance.SaveMe();
+        Assert.True(manager.IsPanelActive("Gameplay"));
+        Host.Run(8f);
+        gui.OnSkillButtonClicked();
+        Host.Run(13.1f);
+        Assert.True(Gui.Field<UIButton>(gui, "activateSkillButton").isEnabled);
         wall.gameObject.SendMessage("OnTriggerEnter", body);
         Assert.True(manager.IsPanelActive("Save Me"));
         Host.Run(5.1f);
         Assert.True(manager.IsPanelActive("Score"));
 
         GameController.Instance.StartPlaying();
-        manager.OpenSectionWithId("Gameplay");
+        Assert.True(manager.IsPanelActive("Gameplay"));
         Assert.Equal(new object[] { 0f, 0f, 1, 0, false, 10f }, new object[] { GameAttribute.Instance.distance, GameAttribute.Instance.coin, GameAttribute.Instance.life,
             GameAttribute.Instance.saveMeCount, GameController.Instance.saveMeUsed, GameAttribute.Instance.CurrentRaceSpeed });
         GameController.Instance.raceTime = 6;
@@ -276,6 +281,20 @@ public class GameplayTests : SceneTest
         Assert.True(shield.itemActive);
         Host.Run(3.2f);
         Assert.Equal(new object[] { 1f, true }, new object[] { Gui.Field<UISlider>(gui, "timerSlider").value, Gui.Field<UIButton>(gui, "activateSkillButton").isEnabled });
+    }
+
+    [Fact]
+    public void ALastCrashBeforeTheSkillButtonShowsStillRunsTheOfferToTheScoreScreen()
+    {
+        Controller player = BuildRace(p => AddReactor(p));
+        GUIManager manager = Gui.Build(new[] { Gui.Section("Gameplay", "Gameplay"), Gui.Section("Save Me", "Save Me"), Gui.Section("Score", "Score") },
+            new PanelController[] { Gui.Prefab<GameplayPanelController>("Gameplay"), Gui.Prefab<SaveMePanelController>("Save Me"), Gui.Prefab<ScorePanelCotnroller>("Score") }, new PopUpController[0]);
+        Host.Step(2);
+
+        new GameObject("Wall").AddComponent<ObstacleType>().gameObject.SendMessage("OnTriggerEnter", ColliderOn(player.gameObject));
+        Host.Run(GameController.Instance.saveMeTime + 0.1f);
+
+        Assert.True(manager.IsPanelActive("Score"));
     }
 
     [Fact]

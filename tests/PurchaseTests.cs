@@ -54,13 +54,13 @@ public class PurchaseTests : SceneTest
     }
 
     [Fact]
-    public void TheFirstSaveMeIsFreeTheNextCostsBucksAndWithTooFewTheBuckPackOpensAndTheRunStaysLost()
+    public void TheFirstSaveMeIsFreeTheNextIsPaidFromTheRunsBucksFirstAndWithTooFewTheBuckPackOpensAndTheRunStaysLost()
     {
         var player = new GameObject("Player").AddComponent<Controller>();
         Collider body = Gui.Child(player.gameObject, "Body").AddComponent<Collider>();
         GameController.Instance.player = player.gameObject;
         GameController.Instance.StartPlaying();
-        ShopCharacter.Instance.AddBucks(7, null);
+        ShopCharacter.Instance.AddBucks(3, null);
         var ramp = new GameObject("Ramp").AddComponent<ObstacleType>();
         Host.Set(ramp, "isRamp", true);
         var wall = new GameObject("Wall").AddComponent<ObstacleType>();
@@ -71,11 +71,12 @@ public class PurchaseTests : SceneTest
         Host.Run(1f);
         Assert.Equal(0f, GameAttribute.Instance.CurrentRaceSpeed);
         GameController.Instance.SaveMe();
-        Assert.Equal(new[] { 7, 1, 1 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.life, GameAttribute.Instance.saveMeCount });
+        Assert.Equal(new[] { 3, 1, 1 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.life, GameAttribute.Instance.saveMeCount });
         Assert.Equal(10f, GameAttribute.Instance.CurrentRaceSpeed);
+        GameAttribute.Instance.GameplayBucksAmount = 4;
         wall.gameObject.SendMessage("OnTriggerEnter", body);
         GameController.Instance.SaveMe();
-        Assert.Equal(new[] { 2, 2 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.saveMeCount });
+        Assert.Equal(new[] { 2, 0, 2 }, new[] { GameData.LoadBucksAmount(), GameAttribute.Instance.GameplayBucksAmount, GameAttribute.Instance.saveMeCount });
 
         wall.gameObject.SendMessage("OnTriggerEnter", body);
         GameController.Instance.SaveMe();

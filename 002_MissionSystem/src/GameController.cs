@@ -114,6 +114,7 @@ public class GameController : Singleton<GameController>
             CameraFollow.Instance.Init(player.transform);
         }
         OnPlay();
+        openSection("Gameplay");
     }
 
     /// <summary>
@@ -158,7 +159,8 @@ public class GameController : Singleton<GameController>
 
     /// <summary>
     /// The save-me offer's button: the run's first save is free, later ones cost GetSaveMeCost()
-    /// bucks. A save gives the life back and the race goes on.
+    /// bucks, paid from the run's bucks first and the rest from the wallet. A save gives the life
+    /// back and the race goes on.
     /// </summary>
     public void SaveMe()
     {
@@ -170,7 +172,12 @@ public class GameController : Singleton<GameController>
                 ShopCharacter.Instance.AskForBuckPackage(cost - GameAttribute.Instance.GameplayBucksAmount);
                 return;
             }
-            ShopCharacter.Instance.AddBucks(-cost, "SaveMe");
+            int fromRun = Math.Min(cost, GameAttribute.Instance.GameplayBucksAmount);
+            GameAttribute.Instance.GameplayBucksAmount -= fromRun;
+            if (cost > fromRun)
+            {
+                ShopCharacter.Instance.AddBucks(fromRun - cost, "SaveMe");
+            }
         }
         StopCoroutine(saveMeOffer);
         saveMeUsed = true;
@@ -186,6 +193,7 @@ public class GameController : Singleton<GameController>
         {
             GameAttribute.Instance.Resume();
         }
+        openSection("Gameplay");
     }
 
     /// <summary>

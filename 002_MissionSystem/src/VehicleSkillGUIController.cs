@@ -31,9 +31,8 @@ public class VehicleSkillGUIController : MonoBehaviour
     public void OnPanelClosed()
     {
         StopAllCoroutines();
-        // Unsubscribes under the same condition used when subscribing in
-        // enableSkillIfPlayerHasOne.
-        if(GameController.Instance.GetPlayerController().HasSkill)
+        // Unsubscribes only once enableSkillIfPlayerHasOne has subscribed to a skill.
+        if(currentSkill != null)
         {
             currentSkill.OnSkillRecharged -= onSkillRecharged;
             currentSkill.OnSkillFinished -= onSkillFinished;
