@@ -100,8 +100,12 @@ public class AlertsAndBannersTests : SceneTest
             GUIManager.OnPanelActivation += activations.Add;
             gui.OpenPopUpWithId("News");
             gui.OpenPanelWithId("Cars");
+            gui.OpenSectionWithId("Main");
+            gui.OpenPopUpWithIdWithoutClosePanel("News");
+            gui.OpenSectionWithId("Garage");
             GUIManager.OnPanelActivation -= activations.Add;
-            Assert.Equal(new[] { "Cars" }, activations);
+            Assert.Equal(new[] { "Cars", "Main Menu", "Cars" }, activations);
+            Assert.True(gui.IsPanelActive("Cars"));
         }
     }
 }

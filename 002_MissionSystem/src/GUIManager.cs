@@ -102,7 +102,7 @@ public class GUIManager : Singleton<GUIManager>
     }
 
     /// <summary>
-    /// Closes the open pop-ups, without opening again the panel they closed, and the active panel, then
+    /// Closes the active panel and the open pop-ups, without opening again the panel they closed, then
     /// opens the panel, in its section.
     /// </summary>
     public void OpenPanelWithId(string panelId)
@@ -113,11 +113,11 @@ public class GUIManager : Singleton<GUIManager>
             enterSection(panelSection);
         }
         panelClosedByPopUp = null;
+        closeActivePanel();
         while (openPopUps.Count > 0)
         {
             CloseActivePopUp();
         }
-        closeActivePanel();
         activePanel = panels[panelId];
         activePanel.Open();
         OnPanelActivation(panelId);
