@@ -119,6 +119,7 @@ new GameObject("Wall").AddComponent<ObstacleType>().gameObject.SendMessage("OnTr
 Host.Run(GameController.Instance.saveMeTime + 0.1f);
 Console.WriteLine($"Race over: the car hit a wall and the save-me offer ran out; the \"{manager.ActivePanelId}\" screen shows score {GameAttribute.Instance.score} " +
     $"and {GameAttribute.Instance.coin} coins; the wallet holds {GameData.LoadCoinsAmount()} coins and {GameData.LoadBucksAmount()} bucks, high score {GameData.LoadHighScore()}");
+manager.OpenSectionWithId("Gacha");
 Console.WriteLine($"Panel open: {manager.ActivePanelId}; the bottom bar says {bottomBar.FreeSafeText.text}");
 freeBox.FreeBox();
 Console.WriteLine($"Free box taken: pop-up \"Box Reward\" open: {manager.IsPopUpActive("Box Reward")}, coins: {GameData.LoadCoinsAmount()}");
