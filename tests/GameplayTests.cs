@@ -24,6 +24,11 @@ public class GameplayTests : SceneTest
         return controller;
     }
 
+    /// <summary>The race's sections: Gameplay, whose panel holds the skill button, Save Me and Score.</summary>
+    private static GUIManager BuildRaceGui() =>
+        Gui.Build(new[] { Gui.Section("Gameplay", "Gameplay"), Gui.Section("Save Me", "Save Me"), Gui.Section("Score", "Score") },
+            new PanelController[] { Gui.Prefab<GameplayPanelController>("Gameplay"), Gui.Prefab<SaveMePanelController>("Save Me"), Gui.Prefab<ScorePanelCotnroller>("Score") }, new PopUpController[0]);
+
     private static ReactorSkill AddReactor(GameObject player)
     {
         Host.AddWired<PlayerReactorController>(player);
@@ -243,8 +248,7 @@ public class GameplayTests : SceneTest
         Host.Set(boosters.AddComponent<BoosterManager>(), "cooldowns", new[] { new BoosterManager.BoosterCooldown { itemType = Item.TypeItem.ItemShield, cooldown = 5 } });
         boosters.SetActive(true);
         Controller player = BuildRace(p => AddReactor(p));
-        GUIManager manager = Gui.Build(new[] { Gui.Section("Gameplay", "Gameplay"), Gui.Section("Save Me", "Save Me"), Gui.Section("Score", "Score") },
-            new PanelController[] { Gui.Prefab<GameplayPanelController>("Gameplay"), Gui.Prefab<SaveMePanelController>("Save Me"), Gui.Prefab<ScorePanelCotnroller>("Score") }, new PopUpController[0]);
+        GUIManager manager = BuildRaceGui();
         var generic = new GameObject("Generic").AddComponent<GenericBooster>();
         generic.appearanceProbability = 100;
         Item shield = Gui.Child(generic.gameObject, "Shield").AddComponent<Item>();
@@ -287,8 +291,7 @@ public class GameplayTests : SceneTest
     public void ALastCrashBeforeTheSkillButtonShowsStillRunsTheOfferToTheScoreScreen()
     {
         Controller player = BuildRace(p => AddReactor(p));
-        GUIManager manager = Gui.Build(new[] { Gui.Section("Gameplay", "Gameplay"), Gui.Section("Save Me", "Save Me"), Gui.Section("Score", "Score") },
-            new PanelController[] { Gui.Prefab<GameplayPanelController>("Gameplay"), Gui.Prefab<SaveMePanelController>("Save Me"), Gui.Prefab<ScorePanelCotnroller>("Score") }, new PopUpController[0]);
+        GUIManager manager = BuildRaceGui();
         Host.Step(2);
 
         new GameObject("Wall").AddComponent<ObstacleType>().gameObject.SendMessage("OnTriggerEnter", ColliderOn(player.gameObject));
