@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Purchases;
 using UnityEngine;
 using Xunit;
@@ -74,12 +77,34 @@ public class AlertsAndBannersTests : SceneTest
             Assert.False(gui.IsPanelActive("Main Menu"));
             gui.CloseActivePopUp();
             Assert.True(gui.IsPanelActive("Main Menu"));
+            for (int visit = 0; visit < 3; visit++) gui.OpenPanelWithId("Main Menu");
+            PlayerPrefs.SetInt("PackBoughtStarterPack", 1);
+            Assert.True(Task.Run(() => Host.Run(2.1f)).Wait(10000), "the banner's timer never returned");
+            Assert.False(gui.IsPopUpActive("BannerStarterPack"));
 
             gui.OpenSectionWithId("Garage");
             gui.OpenSectionWithId("Main");
             gui.OpenSectionWithId("Garage");
             Host.Run(1.1f);
             Assert.True(gui.IsPopUpActive("BannerUnlockAllVehicles"));
+        }
+    }
+
+    [Fact]
+    public void AZeroIntervalInTheSheetOpensNoBanner()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(folder, "robber-data"));
+        File.WriteAllText(Path.Combine(folder, "robber-data", "Data_LIVE.json"), File.ReadAllText(Path.Combine(BundledSheets, "robber-data", "Data_LIVE.json"))
+            .Replace(@"{""0"": ""3"", ""1"": ""2"", ""2"": ""2"", ""3"": ""1""}", @"{""0"": ""0"", ""1"": ""2"", ""2"": ""0"", ""3"": ""1""}"));
+        string url = Serve(folder, out SheetServer server);
+        using (server)
+        {
+            GUIManager gui = BuildBanners(url, "BannerStarterPack", "BannerUnlockAllVehicles");
+            gui.OpenPanelWithId("Main Menu");
+            gui.OpenSectionWithId("Garage");
+            Host.Run(2.1f);
+            Assert.False(gui.IsPopUpActive("BannerStarterPack") || gui.IsPopUpActive("BannerUnlockAllVehicles"));
         }
     }
 

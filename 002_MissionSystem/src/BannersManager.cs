@@ -72,8 +72,8 @@ public class BannersManager : MonoBehaviour
         if (panelId == "Main Menu" && areBannersLocked)
         {
             // The visit count rises only while some rotation pack is still offered. The interval
-            // comes from the sheet; if it is 0 the modulo throws, and before data loads it is 0.
-            if((mainMenuVisitsCount += 1) > 0 && mainMenuVisitsCount % visitsToMainMenuBetweenOfferPopUps == 0)
+            // comes from the sheet; before data loads, or while it is 0, no banner is scheduled.
+            if((mainMenuVisitsCount += 1) > 0 && visitsToMainMenuBetweenOfferPopUps > 0 && mainMenuVisitsCount % visitsToMainMenuBetweenOfferPopUps == 0)
             {
                 TimerManager.Instance.AddGlobalTimer(secondsUntillOfferPopUpsOnMainMenu, showNextMainMenuBanner, this, false);
             }
@@ -86,7 +86,7 @@ public class BannersManager : MonoBehaviour
         TimerManager.Instance.RemoveAllGlobalTimersFrom(this);
         if (sectionId == "Garage" && !PurchasesManager.Instance.GetPackWithId("UnlockAllVehiclesShop").IsPackUnlocked())
         {
-            if((garageVisitsCount += 1) > 0 && garageVisitsCount % visitsToGarageBetweenOfferPopUps == 0)
+            if((garageVisitsCount += 1) > 0 && visitsToGarageBetweenOfferPopUps > 0 && garageVisitsCount % visitsToGarageBetweenOfferPopUps == 0)
             {
                 TimerManager.Instance.AddGlobalTimer(secondsUntillOfferPopUpsOnGarage, showUnlockAllBanner, this, false);
             }
@@ -95,15 +95,16 @@ public class BannersManager : MonoBehaviour
 
     private void showNextMainMenuBanner()
     {
-        // The banner is skipped, not rescheduled, while the reward box is shown.
-        if(GUIManager.Instance.IsPopUpActive("Box Reward"))
+        // The banner is skipped, not rescheduled, while the reward box is shown or once no rotation
+        // pack is offerable any more, as when the last one was bought during the delay.
+        if(GUIManager.Instance.IsPopUpActive("Box Reward") || !areBannersLocked)
         {
             return;
         }
 
         Pack packOffered = PurchasesManager.Instance.GetPackWithId(packsOfferedRotationOnMainMenu[nextBannerIndexOnMainMenuRotation]);
-        // Skips bought packs and an expired starter pack. It loops forever if none is offerable,
-        // which the areBannersLocked check guards against.
+        // Skips bought packs and an expired starter pack; the areBannersLocked check above leaves
+        // at least one offerable.
         while ((packsOfferedRotationOnMainMenu[nextBannerIndexOnMainMenuRotation] == "StarterPack" && TimerOfferController.Instance.OfferHasExpired()) || packOffered.IsPackUnlocked())
         {
             selectNextMainMenuPackOffered();
