@@ -59,6 +59,7 @@ public class SheetLoadingTests : SceneTest
         JsonArray received = null;
 
         GSLoader.LoadSpreadsheet(Info(), "OnlineOnly", "OnlineOnly", rows => received = rows);
+        GSLoader.LoadSpreadsheet(Info(), "MissionRewards", "MissionRewards", rows => { });
 
         Assert.Null(received);
         StepUntil(() => received != null);

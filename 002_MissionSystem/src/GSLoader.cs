@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public static class GSLoader
 {
-	private static GoogleSpreadsheet.CallBack dataReceivedCallBack;
 	private static readonly string PlayerPrefsId = "SpreadsheetLastVersion";
 
 	public static void LoadSpreadsheet(GoogleSpreadSheetsInfo spreadsheetInfo, string instanceName,
@@ -24,9 +23,9 @@ public static class GSLoader
 		// version, including on first run.
 		bool isOutOfDate = isSpreadsheedOutOfDate();
 		JsonArray data = isOutOfDate ? spreadsheet.GetResourcesData() : spreadsheet.GetOfflineData();
-		// The static field is shared by all loaders, so each call replaces the callback set by the
-		// previous one.
-		dataReceivedCallBack = data == null ? callBack : null;
+		// Each call keeps its own callback for the online answer, so loaders started together each
+		// get their own data.
+		GoogleSpreadsheet.CallBack dataReceivedCallBack = data == null ? callBack : null;
 
 		if (data != null && callBack != null)
 		{
@@ -34,7 +33,7 @@ public static class GSLoader
 		}
 
 		// The version is recorded only after an online response arrives in the out-of-date branch.
-		spreadsheet.GetOnlineData(isOutOfDate ? onDataReceived : dataReceivedCallBack);
+		spreadsheet.GetOnlineData(isOutOfDate ? rows => onDataReceived(rows, dataReceivedCallBack) : dataReceivedCallBack);
 	}
 
 	private static bool isSpreadsheedOutOfDate()
@@ -42,7 +41,7 @@ public static class GSLoader
 		return PlayerPrefs.GetString(PlayerPrefsId, string.Empty) != AppEventHandlerData.Instance.BundleVersion;
 	}
 
-	private static void onDataReceived(JsonArray data)
+	private static void onDataReceived(JsonArray data, GoogleSpreadsheet.CallBack dataReceivedCallBack)
 	{
 		PlayerPrefs.SetString("SpreadsheetLastVersion", AppEventHandlerData.Instance.BundleVersion);
 
