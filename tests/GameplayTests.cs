@@ -238,6 +238,9 @@ public class GameplayTests : SceneTest
             generic.Enable();
             Assert.True(shield.itemActive && !sprint.itemActive);
         }
+        BoosterManager.Instance.BoosterTimeTracker[Item.TypeItem.ItemShield].TimeSinceLastUsed = GameController.Instance.raceTime = 200;
+        generic.Enable();
+        Assert.False(sprint.itemActive || shield.itemActive);
     }
 
     [Fact]

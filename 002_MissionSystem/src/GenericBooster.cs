@@ -49,9 +49,9 @@ public class GenericBooster : CollectableType {
 
 				if (CheckBoosterAvailability (boosterTypeProbabilities [i].item)) {
 					SetBooster (boosterTypeProbabilities [i].item);
-				} else {
+				} else if (Array.Exists (boosterTypeProbabilities, entry => entry.probability > 0 && CheckBoosterAvailability (entry.item))) {
 					// An unavailable pick starts a fresh draw rather than moving to the next
-					// entry.
+					// entry, while some weighted entry is still available.
 					SelectBooster ();
 				}
 				return;
