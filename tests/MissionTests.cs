@@ -112,7 +112,17 @@ public class MissionTests : SceneTest
         GameController.Instance.EndPlaying();
         Host.SetFocus(false);
         Relaunch();
-        Assert.Equal(3, StartMissionSystem().CurrentMission.CompletionFormat.AttempCount);
+        loaded = StartMissionSystem().Dependencies;
+        Assert.Equal(3, loaded.GetInstance<MissionsDictionary>()["Kill"].CompletionFormat.AttempCount);
+
+        string file = Path.Combine(Application.persistentDataPath, "CurrentMission.data"), xml = File.ReadAllText(file);
+        foreach (string stale in new[] { xml.Replace(">Zone<", ">Gone<"), xml.Replace("<Id>Kill</Id>", "<Id>Gone</Id>") })
+        {
+            File.WriteAllText(file, stale);
+            bool reportedNone = false;
+            loaded.GetInstance<ICurrentMissionStorage>().Load(loaded, mission => reportedNone = mission == null);
+            Assert.True(reportedNone);
+        }
     }
 
     [Fact]

@@ -53,8 +53,8 @@ namespace MissionSystem
 			try
 			{
 				SerializedMission serializedMission = serializer.Deserialize(fileStream) as SerializedMission;
-				// The saved id must still exist in the mission dictionary and the categories data,
-				// or the lookup throws, which the XmlException handler does not catch.
+				// A saved id that no longer exists in the mission dictionary or the categories data
+				// reports no saved mission, as an unreadable file does.
 				Mission currentMission = dependencyContainer.GetInstance<MissionsDictionary>()[serializedMission.Id];
 				currentMission.SetTargetAmount(serializedMission.TargetAmount,
 					serializedMission.TargetAmountDifficulty);
@@ -77,6 +77,12 @@ namespace MissionSystem
 						categoryDataToAdd = categories[categoryId].Find((validator) => {
 							return validator.element.ElementId == elementId;
 						});
+						if (categoryDataToAdd == null)
+						{
+							// The saved element is gone from the categories data: no saved mission.
+							missionLoaded(null);
+							return;
+						}
 						categoryDataToAdd.element.ElementData = elementData;
 					}
 					currentMission.AddCategory(categoryDataToAdd.element);
@@ -97,6 +103,10 @@ namespace MissionSystem
 				missionLoaded(null);
 			}
 			catch (System.InvalidOperationException)
+			{
+				missionLoaded(null);
+			}
+			catch (System.Collections.Generic.KeyNotFoundException)
 			{
 				missionLoaded(null);
 			}
