@@ -189,6 +189,7 @@ public class MailTests : SceneTest
 
         Assert.Equal(saved, offers.Select(offer => (offer.Status, offer.RewardType, offer.Amount)));
         Assert.Equal(skippedAt, MailSystemContainer.Instance.Offers[1].StartTime);
+        Assert.Equal("icon_Question", Gui.Field<UISprite>(offers[1], "rewardSprite").spriteName);
         Assert.Equal(1, MailSystemContainer.Instance.PartialProgress);
 
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "MailSystem.data"), "<broken");
@@ -196,6 +197,13 @@ public class MailTests : SceneTest
         BuildMailScene();
         Assert.All(offers, offer => Assert.Equal(MailSystemOfferController.OfferStatus.ShowingReward, offer.Status));
         Assert.Equal(0, MailSystemContainer.Instance.PartialProgress);
+
+        MailSystemContainer.Instance.Offers.RemoveRange(3, 3);
+        new XmlMailSystemStorage().Save(MailSystemContainer.Instance);
+        Relaunch();
+        MailSystemContainer loaded = null;
+        new XmlMailSystemStorage().Load(mail => loaded = mail);
+        Assert.Equal(3, loaded.Offers.Count);
     }
 
     [Fact]

@@ -140,7 +140,11 @@ public class MailSystemOfferController : MonoBehaviour
 		// the status is known.
 		calculateNextRewardTime();
 		
-		findRewardSprite();
+		// A slot in a timer status keeps the question mark its timer shows.
+		if (status != OfferStatus.ShowingTimerBecauseClaim && status != OfferStatus.ShowingTimerBecauseSkip)
+		{
+			findRewardSprite();
+		}
 	}
 
 	private void calculateNextRewardTime()

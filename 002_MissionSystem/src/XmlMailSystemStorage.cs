@@ -36,7 +36,8 @@ public class XmlMailSystemStorage : IMailSystemStorage
 	public class SerializedOffersContainer
 	{
 		/// <summary>
-		/// A fixed array of 6; Save writes by index, so more than 6 offers would overflow it.
+		/// A fixed array of 6; Save writes by index, so more than 6 offers would overflow it, and
+		/// fewer leave empty slots.
 		/// </summary>
 		public SerializedOffer[] Offers = new SerializedOffer[6];
 		public int PartialProgress;
@@ -65,6 +66,8 @@ public class XmlMailSystemStorage : IMailSystemStorage
             
             for (int i = 0; i < serializedOffers.Offers.Length; i++)
             {
+                // Slots past the offers saved are empty.
+                if (serializedOffers.Offers[i] == null) continue;
                 MailSystemOffer offer = new MailSystemOffer(serializedOffers.Offers[i].Status, serializedOffers.Offers[i].RewardType, serializedOffers.Offers[i].Amount, serializedOffers.Offers[i].StartTime);
                 MailSystemContainer.Instance.AddOffer(offer);
             }
@@ -72,6 +75,7 @@ public class XmlMailSystemStorage : IMailSystemStorage
             MailSystemContainer.Instance.IGoal            = serializedOffers.IGoal;
             MailSystemContainer.Instance.IProgressBar     = serializedOffers.IProgressBar;
             MailSystemContainer.Instance.PartialProgress  = serializedOffers.PartialProgress;
+            mailSystemLoaded(MailSystemContainer.Instance);
         }
         catch (XmlException)
         {
