@@ -189,6 +189,9 @@ public class GameplayTests : SceneTest
         Assert.Equal(0.5f, slider.value, 1);
         Host.Run(4.1f);
         Assert.Equal(new object[] { 1f, true, Color.white }, new object[] { slider.value, button.isEnabled, icon.color });
+
+        UnityEngine.Object.Destroy(gui.gameObject);
+        Assert.DoesNotContain(gui, GameplayPanelController.OnShowConsumiblesButtonDisappeared.GetInvocationList().Select(handler => handler.Target));
     }
 
     [Fact]

@@ -124,6 +124,11 @@ public class MailTests : SceneTest
         Assert.Equal(offer.Amount * 2, Wallet(offer.RewardType));
         Assert.False(gui.IsPopUpActive("Mail System Reward"));
         Assert.Equal(2, MailSystemContainer.Instance.PartialProgress);
+
+        UnityEngine.Object.Destroy(popUp.gameObject);
+        int amount = MailSystemCurrentReward.Instance.Amount;
+        AdsManager.OnMailSystemX2ViewAdCompleted();
+        Assert.Equal(amount, MailSystemCurrentReward.Instance.Amount);
     }
 
     [Fact]

@@ -105,6 +105,9 @@ public class SceneScriptsTests : SceneTest
 
         gui.OpenPanelWithId("Gameplay");
         Assert.Equal(new object[] { "", false }, new object[] { text.text, text.gameObject.activeSelf });
+
+        Object.Destroy(scores.gameObject);
+        Assert.DoesNotContain(scores, GameAttribute.OnPlayerScores.GetInvocationList().Select(handler => handler.Target));
     }
 
     [Fact]
@@ -139,6 +142,10 @@ public class SceneScriptsTests : SceneTest
 
         Assert.Equal(new[] { false, true, true }, new[] { desert.activeSelf, city.activeSelf, cactus.activeSelf });
         Assert.Same(clips[1], Gui.Field<AudioSource>(music, "audioSource").clip);
+
+        Object.Destroy(activator.gameObject);
+        PatternSystem.Instance.SetCurrentThemeIndex(0);
+        Assert.False(desert.activeSelf);
     }
 
     [Fact]

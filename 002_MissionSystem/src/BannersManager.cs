@@ -44,6 +44,13 @@ public class BannersManager : MonoBehaviour
         GUIManager.OnSectionChanged += onSectionChanged;
     }
 
+    private void OnDestroy()
+    {
+        GUIManager.OnClosingPopUp -= onClosingPopUp;
+        GUIManager.OnPanelActivation -= onPanelActivation;
+        GUIManager.OnSectionChanged -= onSectionChanged;
+    }
+
     private void onDataLoaded(GoogleSheet sheet)
     {
         GSSNiceJson.JsonArray rows = sheet.Rows;

@@ -31,6 +31,13 @@ public class FreeBoxController : MonoBehaviour
         OnGachaSectionActivation += EnableFreeSafeState;
     }
 
+    private void OnDestroy()
+    {
+        GUIManager.OnClosingPopUp -= onPopUpClosed;
+        GUIManager.OnPanelActivation -= onPanelActivation;
+        OnGachaSectionActivation -= EnableFreeSafeState;
+    }
+
     private void EnableFreeSafeState()
     {
         CheckFreeSafeAvailability();

@@ -62,6 +62,11 @@ public class GoogleSheetGameSettings : UnityEngine.MonoBehaviour
 		this.data = AlleTro.GoogleSpreadsheet.GetInstance("RobberDataSpreadsheet").GetResourcesData("Data_LIVE");
 	}
 
+	private void OnDestroy()
+	{
+		GoogleSheetGameSettings.OnDataUpdated -= new System.Action(this.UpdateSettings);
+	}
+
 	private void onDataReceived(NiceJson.JsonArray rows)
 	{
 		// Any missing row or key or a failed cast lands in the catch. Fields assigned before the

@@ -27,6 +27,11 @@ public class MailSystemRewardPopUpController : PopUpController {
 		AdsManager.OnMailSystemX2ViewAdCompleted += this.showX2Reward;
 	}
 
+	void OnDestroy(){
+		ShopCharacter.OnMailSystemX2ViewAdCompleted -= this.showX2Reward;
+		AdsManager.OnMailSystemX2ViewAdCompleted -= this.showX2Reward;
+	}
+
 	/// <summary>
 	/// Runs on every open, resetting the doubled state and the label from the current reward.
 	/// </summary>

@@ -41,6 +41,14 @@ public class ScoreAddController : MonoBehaviour {
     Controller.OnPlayerGotItem += onPlayerGotCoins;
   }
 
+  private void OnDestroy() {
+    BossRewardItem.OnBossRewardPicked -= showBossReward;
+    GUIManager.OnPanelActivation -= onPanelActivation;
+    Controller.OnPlayerGotCoinsFromCop -= onPlayerGotCoinsFromCop;
+    GameAttribute.OnPlayerScores -= onPlayerScores;
+    Controller.OnPlayerGotItem -= onPlayerGotCoins;
+  }
+
   /// <summary>
   /// Entering gameplay clears both pop-ups and the queued text, so nothing from the previous run is
   /// shown.

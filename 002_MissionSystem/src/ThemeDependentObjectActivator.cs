@@ -11,6 +11,14 @@ public class ThemeDependentObjectActivator : MonoBehaviour
         enableAppropriateModel();
     }
 
+    private void OnDestroy()
+    {
+        if (PatternSystem.instance != null)
+        {
+            PatternSystem.instance.OnCurrentThemeIndexChanged -= enableAppropriateModel;
+        }
+    }
+
 	private void enableAppropriateModel()
     {
 		// Only the object at the current theme index stays active. An index outside the array

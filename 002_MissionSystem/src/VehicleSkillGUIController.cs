@@ -66,6 +66,11 @@ public class VehicleSkillGUIController : MonoBehaviour
         GameplayPanelController.OnShowConsumiblesButtonDisappeared += enableSkillIfPlayerHasOne;
     }
 
+    private void OnDestroy()
+    {
+        GameplayPanelController.OnShowConsumiblesButtonDisappeared -= enableSkillIfPlayerHasOne;
+    }
+
     private void enableSkillIfPlayerHasOne()
     {
         if(GameController.Instance.GetPlayerController().HasSkill)
