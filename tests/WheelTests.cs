@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using AlleTro;
 using Purchases;
 using UnityEngine;
@@ -151,6 +153,50 @@ public class WheelTests : SceneTest
         Assert.True(Of<UIButton>(panel, "allTokensButton").gameObject.activeSelf);
         DateTime next = DateTime.Parse(PlayerPrefs.GetString("NextWheelOfFortuneEvent", ""));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(18), next);
+
+        PlayerPrefs.SetString("NextWheelOfFortuneEvent", DateTime.Now.AddSeconds(30).ToString());
+        PlayerPrefs.Save();
+        Relaunch();
+        BuildWheelScene();
+        Assert.False(WheelOfFortuneEventController.IsActive);
+        Host.Run(31f);
+        Assert.True(WheelOfFortuneEventController.IsActive);
+    }
+
+    /// <summary>Leaves a copy of the wheel's sheet with these rows' settings, as the last online answer would have.</summary>
+    private static void CacheWheelSheet(params (int row, string value)[] settings)
+    {
+        string[] rows = File.ReadAllLines(Path.Combine(BundledSheets, "robber-data", "Car_Pieces_LIVE.json"));
+        foreach (var (row, value) in settings) rows[row + 1] = $@"{{""Prize0"": ""{value}""}},";
+        string cache = Path.Combine(Application.persistentDataPath, "Spreadsheets", "robber-data");
+        Directory.CreateDirectory(cache);
+        File.WriteAllLines(Path.Combine(cache, "Car_Pieces_LIVE.json"), rows);
+        PlayerPrefs.SetString("SpreadsheetLastVersion", AppEventHandlerData.Instance.BundleVersion);
+        PlayerPrefs.SetString("NextWheelOfFortuneEvent", "");
+        PlayerPrefs.Save();
+    }
+
+    [Fact]
+    public void AFirstEventDueAtTheFirstLaunchStartsOnceAndOneWhoseWindowHasClosedWaitsForTheNext()
+    {
+        int started = 0;
+        Action count = () => started++;
+        WheelOfFortuneEventController.OnEventStarted += count;
+        CacheWheelSheet((10, "0"), (11, "00:00"));
+        new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
+        Host.Step();
+        Assert.True(WheelOfFortuneEventController.IsActive);
+        Assert.Equal(1, started);
+
+        CacheWheelSheet((10, "0"), (11, "00:00"), (6, "0"));
+        PlayerPrefs.SetInt("WheelOfFortuneEventStarted", 0);
+        PlayerPrefs.Save();
+        Relaunch();
+        new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
+        Assert.True(Task.Run(() => Host.Step()).Wait(10000), "the first date never came");
+        WheelOfFortuneEventController.OnEventStarted -= count;
+        Assert.False(WheelOfFortuneEventController.IsActive);
+        Assert.Equal(DateTime.Today.AddDays(3), DateTime.Parse(PlayerPrefs.GetString("NextWheelOfFortuneEvent", "")));
     }
 
     [Fact]

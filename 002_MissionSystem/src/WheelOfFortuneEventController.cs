@@ -41,11 +41,9 @@ public class WheelOfFortuneEventController : MonoBehaviour {
 		 - DateTime.Now : instance.nextEventDate - DateTime.Now).TotalSeconds;
 
 	/// <summary>
-	/// The window to miss the next event ends hoursOfEventAvailability after it starts; while
-	/// active, that also adds the current event's remaining time.
+	/// The window to miss the next event ends hoursOfEventAvailability after it starts.
 	/// </summary>
 	public static int SecondsUntillMissNextEvent => (int)(IsActive ? 
-		EventRemainingTime.TotalSeconds +
 		instance.hoursOfEventAvailability * 3600 +
 		(DateTimeExtension.GetDateWithTime(DateTime.Now.AddDays(instance.daysBetweenEvents),instance.startEventTime) - DateTime.Now).TotalSeconds
 		: (instance.nextEventDate - DateTime.Now).TotalSeconds + 
@@ -108,7 +106,10 @@ public class WheelOfFortuneEventController : MonoBehaviour {
 	}
 
 	private void init() {
+		// A first launch sets the first date in loadNextEventDate, which starts or schedules it.
+		bool firstLaunch = string.IsNullOrEmpty(PlayerPrefs.GetString(NextEventPlayerPrefsId,string.Empty));
 		loadNextEventDate();
+		if(firstLaunch) return;
 
 		DateTime now = DateTime.Now;
 
@@ -128,11 +129,15 @@ public class WheelOfFortuneEventController : MonoBehaviour {
 		}
 
 		// Reached for an expired window or for an active event whose duration has passed; both
-		// reset state and schedule the next one.
+		// reset state and schedule the next one. A date still ahead gets its timer.
 		if(nextEventDate.AddHours(hoursOfEventAvailability) < now || eventActive)
 		{
 			saveEventState(false);
 			setNextEventDate();
+		}
+		else
+		{
+			TimerManager.Instance.AddGlobalTimer((float)(nextEventDate - now).TotalSeconds, startEvent, this, false);
 		}
 	}
 
@@ -173,9 +178,10 @@ public class WheelOfFortuneEventController : MonoBehaviour {
 		}
 
 		// Steps forward until the availability window is still open, skipping every event missed
-		// while the app was closed.
+		// while the app was closed; only the first step of a first date counts daysUntillFirstEvent.
 		do {
 			nextEventDate = DateTimeExtension.GetDateWithTime(nextEventDate.AddDays(setFirstEventDate ? daysUntillFirstEvent : daysBetweenEvents),startEventTime);	
+			setFirstEventDate = false;
 		} while (nextEventDate.AddHours(hoursOfEventAvailability) < now);
 
 		saveNextEventDate();
