@@ -200,6 +200,29 @@ public class WheelTests : SceneTest
     }
 
     [Fact]
+    public void APrizeOfACompletedKindGivesItsOwnAlternativeDoubledOnAMultipliedSpin()
+    {
+        PlayerPrefs.SetString("NextWheelOfFortuneEvent", DateTime.Now.AddMinutes(-1).ToString());
+        BuildWheelScene();
+        PiecesManager.Instance.TotalPiecesNeeded[CurrencyType.EpicPiece] = 0;
+        var prizes = Prizes.WheelPrizeLoader.Instance.Prizes;
+        var rare = new WheelPrizeController.WheelPrize { prizeType = CurrencyType.RarePiece, prizeAmount = 1, probability = 100, alternativeItem = ShopCharacter.BoxItem.Bill, alternativeAmount = 2 };
+        var epic = new WheelPrizeController.WheelPrize { prizeType = CurrencyType.EpicPiece, prizeAmount = 1, probability = 100, alternativeItem = ShopCharacter.BoxItem.Bill, alternativeAmount = 5 };
+        var wheel = Singleton<WheelPrizeController>.Instance;
+
+        for (int spin = 0; spin < 40; spin++)
+        {
+            prizes.Clear();
+            prizes.Add(rare);
+            wheel.SelectNumberOfPrizes(1);
+            prizes.Clear();
+            prizes.Add(epic);
+            wheel.AddPrizeToWonList();
+            Assert.Equal(wheel.ApplyMultiply ? 10 : 5, wheel.PrizeWon.Single(prize => prize.prizeType == CurrencyType.EpicPiece).alternativeAmount);
+        }
+    }
+
+    [Fact]
     public void ANeedleHitPlaysASoundOnlyDuringASpin()
     {
         TokensManager.Instance.AddTokens(1);

@@ -79,7 +79,7 @@ public class WheelPrizeController : Singleton<WheelPrizeController> {
         for (int i = 0; i < prizesWon.Count; i++)
         {
             // Pieces the player still needs are merged by type; otherwise the prize is merged by
-            // its alternative item.
+            // its alternative item into an entry that also gives that item.
             if (PiecesManager.Instance.NeedMorePiecesOfType(wheelPrize.prizeType))
             {
                 if (prizesWon[i].prizeType == wheelPrize.prizeType)
@@ -91,7 +91,7 @@ public class WheelPrizeController : Singleton<WheelPrizeController> {
                 }
             }
 			else {
-				if (prizesWon[i].alternativeItem == wheelPrize.alternativeItem)
+				if (prizesWon[i].alternativeItem == wheelPrize.alternativeItem && !PiecesManager.Instance.NeedMorePiecesOfType(prizesWon[i].prizeType))
                 {
 					if(applyMultiply) prizesWon[i].alternativeAmount += wheelPrize.alternativeAmount;
                     prizesWon[i].alternativeAmount += wheelPrize.alternativeAmount;
@@ -107,9 +107,9 @@ public class WheelPrizeController : Singleton<WheelPrizeController> {
 	private void multiplyReward() {
 		if(WheelOfFortuneEventController.IsActive)
 		{
-			int randomValue = Random.Range(0,101);
+			int randomValue = Random.Range(0,100);
 
-			if(randomValue <= WheelOfFortuneEventController.MultiplyRewardPercentage)
+			if(randomValue < WheelOfFortuneEventController.MultiplyRewardPercentage)
 			{
 				applyMultiply = true;
 				return;
@@ -127,6 +127,7 @@ public class WheelPrizeController : Singleton<WheelPrizeController> {
 		newPrize.probability = wheelPrize.probability;
 		newPrize.alternativeItem = wheelPrize.alternativeItem;
 		newPrize.alternativeAmount = wheelPrize.alternativeAmount;
+		if(applyMultiply) newPrize.alternativeAmount += wheelPrize.alternativeAmount;
         prizesWon.Add(newPrize);
     }
 
