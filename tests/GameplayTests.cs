@@ -365,6 +365,8 @@ public class GameplayTests : SceneTest
         follow.TargetDistance = -8;
 
         follow.Init(player.transform);
+        Host.Step(5);
+        Assert.InRange(follow.transform.position.x, 0.01f, 1.99f);
         Host.Run(3f);
         Assert.True(follow.IsLookingForward());
         player.transform.position += new Vector3(0, 0, 20);

@@ -146,14 +146,13 @@ public class CameraFollow : MonoBehaviour
             // closes the gap.
             var zInc = (target.position.z - targetPosAnt.z)+(delta*3);
             // tx grows each frame, so the lerp weight rises to 1 after about 59 frames and the
-            // camera then snaps to endPos.
+            // camera then reaches endPos.
             posCamera.x = Mathf.Lerp(posCamera.x, endPos.x, tx);
             posCamera.y = Mathf.Lerp(posCamera.y, endPos.y, ty);
             tx += delta;
             ty += delta;
-            // posCamera is only stored here, never applied to the transform, so during this phase
-            // only rotation changes; the position snaps at the end.
             posCamera.z +=  zInc;
+            transform.position = posCamera;
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(defaulAngleToPlayer), rotationSpeed * updateTransformMultiplyFactor * Time.deltaTime);
             targetPosAnt = target.position;
             yield return 0;
@@ -161,7 +160,7 @@ public class CameraFollow : MonoBehaviour
 
         // The snap places the camera exactly on the offset, so normalBehaviour starts from its
         // target.
-        transform.position = new Vector3(target.position.x, target.position.y + offsetToPlayer.y, target.position.z + distance);
+        transform.position = posCamera = new Vector3(target.position.x, target.position.y + offsetToPlayer.y, target.position.z + distance);
         StartCoroutine(normalBehaviour());		//comienza la transicion a a comportamiento normal de la camara
     }
 
@@ -261,9 +260,9 @@ public class CameraFollow : MonoBehaviour
 
             Vector3 position = Vector3.Lerp(originalPosition, target.position + offsetToPlayer, lerpValue);
             // z uses the stored posCamera rather than the original position, so it follows game
-            // speed like normalBehaviour.
+            // speed like normalBehaviour, which then starts from where the transition left it.
             position.z = Mathf.Lerp(posCamera.z, target.position.z + offsetToPlayer.z, GameAttribute.Instance.speed);
-            transform.position = position;
+            transform.position = posCamera = position;
 
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(eulerAngleToPlayer), lerpValue);
 
