@@ -39,6 +39,12 @@ public class FreeBoxTests : SceneTest
         freeBox.UseFreeBox();
         PlayerPrefs.SetString("FreeBoxUsedTime", DateTime.UtcNow.AddMinutes(-11).Ticks.ToString());
         Assert.False(freeBox.IsFreeBoxAvailable());
+        freeBox.CheckFreeSafeAvailability();
+        Assert.Matches(new Regex(@"^59m5\ds$"), gui.BottomBar.FreeSafeText.text);
+        PlayerPrefs.SetString("FreeBoxResetTime", DateTime.UtcNow.AddHours(-24).AddSeconds(-1).Ticks.ToString());
+        Host.Run(1.05f);
+        Assert.Equal("FREE", gui.BottomBar.FreeSafeText.text);
+        GameData.SaveFreeBoxCount(2);
         PlayerPrefs.SetString("FreeBoxResetTime", DateTime.UtcNow.AddHours(-25).Ticks.ToString());
         freeBox.CheckFreeSafeAvailability();
         Assert.True(freeBox.IsFreeBoxAvailable());
