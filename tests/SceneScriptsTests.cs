@@ -289,6 +289,8 @@ public class SceneScriptsTests : SceneTest
         Assert.Same(settings, attribute.GetAssetOf("settings"));
         Assert.True(attribute.IsAssetCached("settings"));
         Assert.Equal(path, attribute.FindFullResourcesAssetPath("settings", "AdMediationSettings"));
+        Assert.Equal(string.Empty, attribute.FindFullResourcesAssetPath("settings", "Settings"));
+        Assert.Equal(string.Empty, attribute.FindFullResourcesAssetPath("sheet", "Sheets/live/Mission"));
         Assert.Null(attribute.GetAssetOf("other"));
     }
 }

@@ -76,13 +76,13 @@ public class AssetPathAttribute : PropertyAttribute
     public string FindFullResourcesAssetPath( string propertyId, string resourcesAssetPath )
     {
         // Before trying to find it asset again, check if the Resource path is the same as the previous found asset.
-        if(cachedElementsByProperty.ContainsKey( propertyId ) && cachedElementsByProperty[propertyId].AssetPath.Contains(resourcesAssetPath))
+        if(cachedElementsByProperty.ContainsKey( propertyId ) && cachedElementsByProperty[propertyId].AssetPath != string.Empty && FormatPath(cachedElementsByProperty[propertyId].AssetPath) == resourcesAssetPath)
         {
             return cachedElementsByProperty[propertyId].AssetPath;
         }
 
         // The file search pattern is the bare asset name plus a wildcard, so any extension
-        // matches; the full relative path is checked against each file afterwards.
+        // matches; each file's path under its Resources folder must then equal the path asked for.
         string assetName = resourcesAssetPath.Remove(0, resourcesAssetPath.LastIndexOf("/") + 1) + "*";
         string[] resourcesDirectories = System.IO.Directory.GetDirectories(Application.dataPath, "Resources", System.IO.SearchOption.AllDirectories);
         foreach( string directory in resourcesDirectories )
@@ -90,7 +90,7 @@ public class AssetPathAttribute : PropertyAttribute
             string[] files = System.IO.Directory.GetFiles( directory, assetName, System.IO.SearchOption.AllDirectories );
             foreach( string file in files )
             {
-                if( file.Contains( resourcesAssetPath ) )
+                if( FormatPath( file ) == resourcesAssetPath )
                 {
                     if( !cachedElementsByProperty.ContainsKey( propertyId ) )
                     {
