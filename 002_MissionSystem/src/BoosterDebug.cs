@@ -16,7 +16,7 @@ public class BoosterDebug : MonoBehaviour
             // stays active.
             if(input[0] >= '0' && input[0] <= '9')
             {
-                ForceBooster(int.Parse(input));
+                ForceBooster(input[0] - '0');
             }
         }
 

@@ -188,14 +188,12 @@ public class GoogleSheetGameSettings : UnityEngine.MonoBehaviour
 			UnityEngine.Debug.LogError("Unable to configure skins. The number of skins in the Spreadsheet doc is lower than that of the PurchasesManager.");
 		}
 		int num2 = instance.Vehicles.Length;
-		if (this.vehicleConfigs.Count >= num2)
+		if (this.vehicleConfigs.Count >= num2 && this.upgrades.Count >= num2)
 		{
 			for (int k = 0; k < num2; k++)
 			{
 				instance.Vehicles[k].Price = this.vehicleConfigs[k].price;
 				instance.Vehicles[k].Currency = this.vehicleConfigs[k].priceType;
-				// Entry k of upgrades must exist for every vehicle. Only the vehicleConfigs count
-				// is compared before this loop.
 				instance.Vehicles[k].NitroMinLevel = this.upgrades[k].nitro_min;
 				instance.Vehicles[k].NitroMaxLevel = this.upgrades[k].nitro_max;
 				instance.Vehicles[k].ShieldMinLevel = this.upgrades[k].shield_min;

@@ -64,11 +64,14 @@ public class ScoreAddController : MonoBehaviour {
   }
 
   private void showBossReward(BossReward reward) {
-    currencyAdd.SetActive(true);
-    // Throws if reward.Currency has no entry in currencySprites.
+    // Throws if reward.Currency has no entry in currencySprites. If text is playing, the reward
+    // waits for onTextAddTweenerFinished, as coins do.
     currencySprite.spriteName = currencySpriteDictionary[reward.Currency];
     currencyAmount.text = "x" + reward.Amount.FormatNumberWithDots();
-    animationController.EnableCurrencyAddAnimations();
+    if (string.IsNullOrEmpty(textAddLabel.text)) {
+      currencyAdd.SetActive(true);
+      animationController.EnableCurrencyAddAnimations();
+    }
   }
 
   public void OnBossRewardTweenerFinished() {
