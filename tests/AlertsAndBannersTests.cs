@@ -58,7 +58,7 @@ public class AlertsAndBannersTests : SceneTest
     }
 
     [Fact]
-    public void BannersOpenEveryNthMenuVisitAfterTheSheetsDelayAndInTheGarage()
+    public async Task BannersOpenEveryNthMenuVisitAfterTheSheetsDelayAndInTheGarage()
     {
         string url = Serve(BundledSheets, out SheetServer server);
         using (server)
@@ -79,7 +79,7 @@ public class AlertsAndBannersTests : SceneTest
             Assert.True(gui.IsPanelActive("Main Menu"));
             for (int visit = 0; visit < 3; visit++) gui.OpenPanelWithId("Main Menu");
             PlayerPrefs.SetInt("PackBoughtStarterPack", 1);
-            Assert.True(Task.Run(() => Host.Run(2.1f)).Wait(10000), "the banner's timer never returned");
+            await Task.Run(() => Host.Run(2.1f)).WaitAsync(TimeSpan.FromSeconds(10));
             Assert.False(gui.IsPopUpActive("BannerStarterPack"));
 
             gui.OpenSectionWithId("Garage");

@@ -177,7 +177,7 @@ public class WheelTests : SceneTest
     }
 
     [Fact]
-    public void AFirstEventDueAtTheFirstLaunchStartsOnceAndOneWhoseWindowHasClosedWaitsForTheNext()
+    public async Task AFirstEventDueAtTheFirstLaunchStartsOnceAndOneWhoseWindowHasClosedWaitsForTheNext()
     {
         int started = 0;
         Action count = () => started++;
@@ -193,7 +193,7 @@ public class WheelTests : SceneTest
         PlayerPrefs.Save();
         Relaunch();
         new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
-        Assert.True(Task.Run(() => Host.Step()).Wait(10000), "the first date never came");
+        await Task.Run(() => Host.Step()).WaitAsync(TimeSpan.FromSeconds(10));
         WheelOfFortuneEventController.OnEventStarted -= count;
         Assert.False(WheelOfFortuneEventController.IsActive);
         Assert.Equal(DateTime.Today.AddDays(3), DateTime.Parse(PlayerPrefs.GetString("NextWheelOfFortuneEvent", "")));
