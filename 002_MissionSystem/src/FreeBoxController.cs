@@ -92,9 +92,8 @@ public class FreeBoxController : MonoBehaviour
         else
         {
             // Only minutes and seconds are shown, so a wait of an hour or more drops the hours;
-            // e.g. 1h05m03s shows "5m03s". With every box of the period used, the wait is for the
-            // reset.
-            TimeSpan timer = (MaxFreeBoxes() ? GetNextFreeBoxResetTime() : this.GetNextFreeBoxTime()) - System.DateTime.UtcNow;
+            // e.g. 1h05m03s shows "5m03s".
+            TimeSpan timer = this.GetNextFreeBoxTime() - System.DateTime.UtcNow;
             Singleton<GUIManager>.Instance.BottomBar.FreeSafeText.text = string.Format("{0}m{1:D2}s", timer.Minutes, timer.Seconds);
             // Adds a repeating one-second tick that keeps the countdown text current; the tick
             // removes its own timers once a box becomes available.
@@ -115,7 +114,7 @@ public class FreeBoxController : MonoBehaviour
         }
         else
         {
-            TimeSpan timer = (MaxFreeBoxes() ? GetNextFreeBoxResetTime() : this.GetNextFreeBoxTime()) - System.DateTime.UtcNow;
+            TimeSpan timer = this.GetNextFreeBoxTime() - System.DateTime.UtcNow;
             Singleton<GUIManager>.Instance.BottomBar.FreeSafeText.text = string.Format("{0}m{1:D2}s", timer.Minutes, timer.Seconds);
             Singleton<GUIManager>.Instance.BottomBar.HideFreeSafeAlert(2);
         }
@@ -173,6 +172,9 @@ public class FreeBoxController : MonoBehaviour
 
     public DateTime GetNextFreeBoxTime()
     {
+        // With every box of the period used, the next one comes with the reset.
+        if (MaxFreeBoxes())
+            return GetNextFreeBoxResetTime();
         // The stored value is read as DateTime ticks; a stored 0 gives year 1, which makes the box
         // usable at once.
         return new DateTime(GameData.LoadFreeBoxUsedTime()).AddMinutes(freeBoxWaitPeriod);
