@@ -51,11 +51,7 @@ public class MailTests : SceneTest
     private static void CacheMailSheetWithCooldowns(int cancel, int accept)
     {
         string sheet = File.ReadAllText(Path.Combine(BundledSheets, "robber-data", "MailSystem_LIVE.json"));
-        sheet = sheet.Replace(@"{""1"": ""300""}", $@"{{""1"": ""{cancel}""}}").Replace(@"{""1"": ""600""}", $@"{{""1"": ""{accept}""}}");
-        string cache = Path.Combine(Application.persistentDataPath, "Spreadsheets", "robber-data");
-        Directory.CreateDirectory(cache);
-        File.WriteAllText(Path.Combine(cache, "MailSystem_LIVE.json"), sheet);
-        PlayerPrefs.SetString("SpreadsheetLastVersion", AppEventHandlerData.Instance.BundleVersion);
+        CacheSheet("MailSystem_LIVE", sheet.Replace(@"{""1"": ""300""}", $@"{{""1"": ""{cancel}""}}").Replace(@"{""1"": ""600""}", $@"{{""1"": ""{accept}""}}"));
     }
 
     [Fact]

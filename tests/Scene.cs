@@ -68,6 +68,15 @@ public abstract class SceneTest : IDisposable
         return url;
     }
 
+    /// <summary>Leaves these rows as the game's cached copy of the worksheet, as the last online answer would have.</summary>
+    protected static void CacheSheet(string worksheet, string rows)
+    {
+        string cache = Path.Combine(Application.persistentDataPath, "Spreadsheets", "robber-data");
+        Directory.CreateDirectory(cache);
+        File.WriteAllText(Path.Combine(cache, worksheet + ".json"), rows);
+        PlayerPrefs.SetString("SpreadsheetLastVersion", AppEventHandlerData.Instance.BundleVersion);
+    }
+
     /// <summary>The sheets bundled with the game.</summary>
     protected static string BundledSheets => Path.Combine(Application.dataPath, "Resources", "Sheets");
 

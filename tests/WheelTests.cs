@@ -168,12 +168,7 @@ public class WheelTests : SceneTest
     {
         string[] rows = File.ReadAllLines(Path.Combine(BundledSheets, "robber-data", "Car_Pieces_LIVE.json"));
         foreach (var (row, value) in settings) rows[row + 1] = $@"{{""Prize0"": ""{value}""}},";
-        string cache = Path.Combine(Application.persistentDataPath, "Spreadsheets", "robber-data");
-        Directory.CreateDirectory(cache);
-        File.WriteAllLines(Path.Combine(cache, "Car_Pieces_LIVE.json"), rows);
-        PlayerPrefs.SetString("SpreadsheetLastVersion", AppEventHandlerData.Instance.BundleVersion);
-        PlayerPrefs.SetString("NextWheelOfFortuneEvent", "");
-        PlayerPrefs.Save();
+        CacheSheet("Car_Pieces_LIVE", string.Join("\n", rows));
     }
 
     [Fact]
@@ -187,14 +182,15 @@ public class WheelTests : SceneTest
         Host.Step();
         Assert.True(WheelOfFortuneEventController.IsActive);
         Assert.Equal(1, started);
+        WheelOfFortuneEventController.OnEventStarted -= count;
 
         CacheWheelSheet((10, "0"), (11, "00:00"), (6, "0"));
+        PlayerPrefs.SetString("NextWheelOfFortuneEvent", "");
         PlayerPrefs.SetInt("WheelOfFortuneEventStarted", 0);
         PlayerPrefs.Save();
         Relaunch();
         new GameObject("Wheel Event").AddComponent<WheelOfFortuneEventController>();
         await Task.Run(() => Host.Step()).WaitAsync(TimeSpan.FromSeconds(10));
-        WheelOfFortuneEventController.OnEventStarted -= count;
         Assert.False(WheelOfFortuneEventController.IsActive);
         Assert.Equal(DateTime.Today.AddDays(3), DateTime.Parse(PlayerPrefs.GetString("NextWheelOfFortuneEvent", "")));
     }
